@@ -1,0 +1,27 @@
+using UnityEngine;
+
+namespace doodleRace {
+
+    /// <summary>
+    /// Shows the repair hint for any car entering and records the step as completed at once.
+    /// </summary>
+    public class RepairTutorial : MonoBehaviour {
+
+        private void OnTriggerEnter(Collider collider) {
+            Console.trace("RepairTutorial::OnTriggerEnter(): " + collider.name);
+
+            if (collider.CompareTag("Car")) {
+                var actionType = SettingData.TutorialSlide.RepairPractise;
+
+                var tutorialToast = (Level.instance as GrandPrix).gameMenu.tutorialToast;
+                tutorialToast.show("tutorial_" + actionType, 0f, true, true);
+
+                AnalyticsDecorator.instance.proceedTutorial(actionType, true);
+
+                gameObject.SetActive(false);
+            }
+        }
+
+    }
+
+}
