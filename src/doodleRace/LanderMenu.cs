@@ -1,5 +1,5 @@
 using UnityEngine;
-using GameSaver;
+using static GameSaver;
 
 namespace doodleRace
 {

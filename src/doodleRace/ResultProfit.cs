@@ -5,7 +5,8 @@ using System.Collections.Generic;
 
 using Prime31;
 using litebox;
-using GameSaver;
+using static GameSaver;
+using branoren;
 
 namespace doodleRace
 {

@@ -4,6 +4,7 @@ using UnityEngine.UI;
 
 using litebox;
 using Prime31;
+using branoren;
 
 namespace doodleRace
 {

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// A waypoint marker of the track; the GraphPath's Waypoint children, in order, form the lap.
+/// </summary>
+public class Waypoint : MonoBehaviour {
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using UnityEngine.Audio;
+
+namespace doodleRace
+{
+	/// <summary>
+	/// Scene audio: the normal mix, and the silence snapshot faded to before a rewarded ad.
+	/// </summary>
+	public class Environment : MonoBehaviour
+	{
+		public AudioMixerSnapshot normal;
+		public AudioMixerSnapshot silence;
+
+		/// <summary>
+		/// Turns the sound back on (Level.Start mutes it; an ad fades to silence).
+		/// </summary>
+		public void applySettings()
+		{
+			AudioListener.volume = 1f;
+
+			if(normal != null)
+			{
+				normal.TransitionTo(0.5f);
+			}
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace doodleRace
+{
+	public class IlluminatibleVehicle : MonoBehaviour
+	{
+	}
+}

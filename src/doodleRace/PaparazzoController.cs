@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace doodleRace
+{
+	/// <summary>
+	/// Takes the race screenshot used for sharing. The renderer is not rebuilt, so the picture is a
+	/// blank texture of the screen's size.
+	/// </summary>
+	public class PaparazzoController : MonoBehaviour
+	{
+		public ScreenshotData getScreenShotData()
+		{
+			ScreenshotData data = new ScreenshotData();
+			data.texture = new Texture2D(Mathf.Max(1, Screen.width), Mathf.Max(1, Screen.height));
+			return data;
+		}
+	}
+}

@@ -1,0 +1,66 @@
+using System;
+
+namespace doodleRace
+{
+	/// <summary>
+	/// The player's wallet.
+	/// </summary>
+	public static class Player
+	{
+		/// <summary>Raised after every AdjMoney.</summary>
+		public static event Action OnAdjMoney;
+
+		/// <summary>
+		/// The garage calls AdjMoney(-price, price &lt; 0) to pay a price (coins >= 0, beads &lt; 0). For
+		/// coins amount is the change: a price of 1500 passes -1500. For beads, whose prices are
+		/// negative, amount is the number of beads taken: a price of -50 passes 50 and takes 50 beads (a
+		/// negative amount gives beads). Gains are added to coinsOverall / beadsOverall.
+		/// </summary>
+		public static void AdjMoney(int amount, bool isBeads)
+		{
+			SettingData data = SettingManager.data;
+
+			if(isBeads)
+			{
+				data.beads -= amount;
+				if(amount < 0)
+				{
+					data.beadsOverall -= amount;
+				}
+			}
+			else
+			{
+				data.coins += amount;
+				if(amount > 0)
+				{
+					data.coinsOverall += amount;
+				}
+			}
+
+			if(OnAdjMoney != null)
+			{
+				OnAdjMoney();
+			}
+		}
+
+		/// <summary>
+		/// Seasons (cups) of campaign 0 the player has reached: the saved cup's number, or every cup
+		/// once progress has moved past campaign 0. At least 1.
+		/// </summary>
+		public static int SeasonsAvailable()
+		{
+			Save save = GameSaver.GameSave;
+			if(save == null)
+			{
+				return 1;
+			}
+
+			if(save.progressCompaing > 0)
+			{
+				return Math.Max(1, CompaingControl.Instance.GetCompaingByNum(0).cups.Length);
+			}
+
+			return Math.Max(1, save.progressCup + 1);
+		}
+	}
+}

@@ -1,0 +1,185 @@
+using System;
+using UnityEngine;
+
+namespace doodleRace
+{
+	/// <summary>
+	/// Owns the settings record (data), kept in its own file under persistentDataPath, and the
+	/// rules built on it: battery recharge over time, ad reward and daily bonus.
+	/// </summary>
+	public class SettingManager
+	{
+		private const int MaxCharge = 10;
+		private const int AdsRewardCoins = 25;
+		private const int DailyBonusCoins = 50;
+
+		/// <summary>One charge is regained per this time.</summary>
+		private static readonly TimeSpan ChargeInterval = TimeSpan.FromMinutes(15);
+		private static readonly TimeSpan DailyBonusInterval = TimeSpan.FromHours(24);
+
+		private static SettingManager _instance = null;
+		public static SettingManager instance
+		{
+			get
+			{
+				if(_instance == null)
+				{
+					_instance = new SettingManager();
+				}
+				return _instance;
+			}
+		}
+
+		private static SettingData _data = new SettingData();
+		public static SettingData data
+		{
+			get { return _data; }
+		}
+
+		private bool _isInitialized = false;
+		public bool isInitialized
+		{
+			get { return _isInitialized; }
+		}
+
+		private static string settingsPath
+		{
+			get { return Application.persistentDataPath + "/settings"; }
+		}
+
+		/// <summary>
+		/// Loads the settings file, or starts from defaults when there is none or it cannot be read.
+		/// Runs once per process; later calls do nothing.
+		/// </summary>
+		public void init()
+		{
+			if(_isInitialized)
+			{
+				return;
+			}
+
+			SettingData loaded = null;
+			if(BinarySaver.FileExist(settingsPath))
+			{
+				try
+				{
+					loaded = JsonUtility.FromJson<SettingData>(JSONSaver.Load(settingsPath));
+				}
+				catch(Exception e)
+				{
+					Debug.LogWarning("Settings weren't loaded: " + e.Message);
+				}
+			}
+
+			_data = loaded != null ? loaded : new SettingData();
+			// The session count starts anew with every launch.
+			_data.gameSessionCount = 0;
+			_isInitialized = true;
+
+			chargeInvalidate();
+		}
+
+		/// <summary>
+		/// Writes the settings file.
+		/// </summary>
+		public void flush()
+		{
+			try
+			{
+				JSONSaver.Save(JsonUtility.ToJson(_data), settingsPath);
+			}
+			catch(Exception e)
+			{
+				Debug.LogError("Settings weren't saved: " + e.Message);
+			}
+		}
+
+		/// <summary>
+		/// Replaces the settings by defaults in memory only; flush writes them.
+		/// </summary>
+		public void resetData()
+		{
+			_data = new SettingData();
+		}
+
+		/// <summary>
+		/// Adds one charge for every 15 minutes since the stored time, up to 10, and moves the stored
+		/// time on by the charges added. The time is stamped when the battery is below full and has
+		/// none, and cleared once it is full.
+		/// </summary>
+		public void chargeInvalidate()
+		{
+			if(_data.charge >= MaxCharge)
+			{
+				_data.chargeTime = 0;
+				return;
+			}
+
+			DateTime now = DateTime.UtcNow;
+			if(_data.chargeTime == 0 || _data.chargeTime > now.Ticks)
+			{
+				// No stamp yet, or the clock was turned back: count from now.
+				_data.chargeTime = now.Ticks;
+				return;
+			}
+
+			long gained = (now.Ticks - _data.chargeTime) / ChargeInterval.Ticks;
+			if(gained <= 0)
+			{
+				return;
+			}
+
+			if(gained >= MaxCharge - _data.charge)
+			{
+				_data.charge = MaxCharge;
+				_data.chargeTime = 0;
+			}
+			else
+			{
+				_data.charge += (int)gained;
+				_data.chargeTime += gained * ChargeInterval.Ticks;
+			}
+		}
+
+		/// <summary>
+		/// Base coins for a rewarded ad; callers multiply it by Player.SeasonsAvailable().
+		/// </summary>
+		public int getAdsReward()
+		{
+			return AdsRewardCoins;
+		}
+
+		/// <summary>
+		/// Pays out the daily gift: stamps the claim time (the next gift is due 24 hours later) and
+		/// returns the base bonus, which the caller multiplies by Player.SeasonsAvailable().
+		/// </summary>
+		public int getDailyBonus()
+		{
+			_data.dailyBonusTime = DateTime.UtcNow.Ticks;
+			return DailyBonusCoins;
+		}
+
+		/// <summary>
+		/// Seconds left until the next daily gift, at most 24 hours; 0 when it is due or was never
+		/// claimed.
+		/// </summary>
+		public float getDailyBonusDelay()
+		{
+			if(_data.dailyBonusTime == 0)
+			{
+				return 0f;
+			}
+
+			TimeSpan left = new DateTime(_data.dailyBonusTime) + DailyBonusInterval - DateTime.UtcNow;
+			if(left <= TimeSpan.Zero)
+			{
+				return 0f;
+			}
+			if(left > DailyBonusInterval)
+			{
+				left = DailyBonusInterval;
+			}
+			return (float)left.TotalSeconds;
+		}
+	}
+}

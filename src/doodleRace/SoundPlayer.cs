@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using UnityEngine;
+
+namespace doodleRace
+{
+	/// <summary>
+	/// Plays named sound effects. Sound output is a device, so each sound asked for is recorded and
+	/// logged.
+	/// </summary>
+	public class SoundPlayer : MonoBehaviour
+	{
+		private static SoundPlayer _instance = null;
+
+		/// <summary>
+		/// Makes its own object, kept across scenes, when none exists.
+		/// </summary>
+		public static SoundPlayer instance
+		{
+			get
+			{
+				if(_instance == null)
+				{
+					GameObject soundPlayerObject = new GameObject("SoundPlayer");
+					Object.DontDestroyOnLoad(soundPlayerObject);
+					_instance = soundPlayerObject.AddComponent<SoundPlayer>();
+				}
+				return _instance;
+			}
+		}
+
+		private readonly List<string> _playedSounds = new List<string>();
+
+		/// <summary>
+		/// The names of the sounds played, oldest first.
+		/// </summary>
+		public ReadOnlyCollection<string> playedSounds
+		{
+			get { return _playedSounds.AsReadOnly(); }
+		}
+
+		/// <summary>
+		/// value is the clip's volume or delay where a caller gives one.
+		/// </summary>
+		public void play(string soundName, float value = 0)
+		{
+			_playedSounds.Add(soundName);
+			Debug.Log("SoundPlayer::play(): " + soundName + (value != 0 ? ", value=" + value : string.Empty));
+		}
+
+		private void Awake()
+		{
+			if(_instance == null)
+			{
+				_instance = this;
+			}
+		}
+	}
+}
