@@ -2,7 +2,9 @@
 // sends OnApplicationPause, runs a gizmo draw pass, registers scene builders, sets the device (platform, screen,
 // persistent data folder, input) and resets everything between runs.
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Audio;
 
@@ -10,8 +12,51 @@ namespace StandIn
 {
     public static class Host
     {
-        /// <summary>Destroys every object and forgets all engine state; the device's files stay where they are.</summary>
+        /// <summary>
+        /// A new device: the SDK and service stand-ins forget what they held, then the app starts anew on the given
+        /// persistent data folder (its files stay where they are).
+        /// </summary>
         public static void Reset(string persistentDataPath)
+        {
+            foreach (Type type in typeof(Host).Assembly.GetTypes())
+            {
+                if (type.Namespace == null || !type.Namespace.StartsWith("UnityEngine") && type.Namespace != "StandIn")
+                {
+                    ForgetStatics(type);
+                }
+            }
+            Application.persistentDataPath = persistentDataPath;
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            Screen.width = 1920;
+            Screen.height = 1080;
+            Restart();
+        }
+
+        static void ForgetStatics(Type type)
+        {
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                object value = f.GetValue(null);
+                if (value is IDictionary dictionary)
+                {
+                    dictionary.Clear();
+                }
+                else if (value is IList list)
+                {
+                    list.Clear();
+                }
+                else if (!f.IsLiteral && !f.IsInitOnly)
+                {
+                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The app starts anew on the same device: every object goes and the engine forgets its state; files and
+        /// what the device holds (scheduled notifications) stay, and PlayerPrefs are read back from their file.
+        /// </summary>
+        public static void Restart()
         {
             Engine.Reset();
             Time.Reset();
@@ -22,11 +67,7 @@ namespace StandIn
             Gizmos.drawn.Clear();
             Gizmos.color = Color.white;
             UnityEngine.Random.generator = new System.Random(0);
-            Application.platform = RuntimePlatform.LinuxPlayer;
-            Application.persistentDataPath = persistentDataPath;
-            System.IO.Directory.CreateDirectory(persistentDataPath);
-            Screen.width = 1920;
-            Screen.height = 1080;
+            System.IO.Directory.CreateDirectory(Application.persistentDataPath);
             QualitySettings.level = 0;
             AudioListener.volume = 1f;
             AudioMixerSnapshot.current = null;
