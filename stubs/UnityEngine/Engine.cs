@@ -375,7 +375,6 @@ namespace UnityEngine
             Time.deltaTime = seconds * Time.timeScale;
             Time.smoothDeltaTime = Time.deltaTime;
             Time.time += Time.deltaTime;
-            Time.unscaledTime += seconds;
 
             // Physics: only a Rigidbody's velocity moves it, in fixed steps.
             _fixedTime += Time.deltaTime;

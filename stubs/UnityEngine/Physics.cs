@@ -6,13 +6,6 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        [SerializeField] bool _isTrigger;
-
-        public bool isTrigger
-        {
-            get { return _isTrigger; }
-            set { _isTrigger = value; }
-        }
     }
 
     public class SphereCollider : Collider
@@ -33,16 +26,14 @@ namespace UnityEngine
 
     public struct ContactPoint
     {
-        public ContactPoint(Vector3 normal, Collider thisCollider, Collider otherCollider)
+        public ContactPoint(Vector3 normal, Collider thisCollider)
         {
             this.normal = normal;
             this.thisCollider = thisCollider;
-            this.otherCollider = otherCollider;
         }
 
         public Vector3 normal { get; }
         public Collider thisCollider { get; }
-        public Collider otherCollider { get; }
     }
 
     public class Collision

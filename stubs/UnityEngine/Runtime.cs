@@ -11,7 +11,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float smoothDeltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
 
@@ -25,7 +24,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = smoothDeltaTime = time = unscaledTime = 0f;
+            deltaTime = unscaledDeltaTime = smoothDeltaTime = time = 0f;
             frameCount = 0;
             fixedDeltaTime = 0.02f;
             _timeScale = 1f;
