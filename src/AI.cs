@@ -263,8 +263,9 @@ public class AI : MonoBehaviour {
 
     public float DistToEndLap() {
         float distance = 0;
-        // At waypoint 0 the whole lap length plus the distance to the start waypoint is left.
-        if(currentPathWaypoint == 0) {
+        // Before the start waypoint is first reached, the whole lap length plus the distance to it
+        // is left.
+        if(currentPathWaypoint == 0 && currentPathAIWaypoint == 0) {
             distance = path.GetLenghtPath() + Vector3.Distance(transform.position, path.waypoints[0].transform.position);
         } else {
             distance = path.DistanceToEnd(currentPathWaypoint) - distPathNext;

@@ -58,8 +58,8 @@ public class Car : Obstacle {
     public BoosterAction actionBooster;
 
     /// <summary>
-    /// Raised with (booster, false) when a new booster is taken, (booster, true) when only its count
-    /// changed, and (null, false) when the last use is spent.
+    /// Raised with (booster, false) when a new booster is taken, (booster, true) when its count
+    /// changed (to 0 too, so the count badge hides), then (null, false) when the last use is spent.
     /// </summary>
     public event Action<BoosterAction, bool> OnBoosterAction;
 
@@ -123,8 +123,8 @@ public class Car : Obstacle {
     }
 
     /// <summary>
-    /// Uses the held booster once. While uses are left the count update is raised, otherwise the
-    /// booster is dropped and null is raised.
+    /// Uses the held booster once and raises the count update; when no use is left the booster is
+    /// then dropped and null is raised.
     /// </summary>
     public void ActivateActionBooster() {
         BoosterAction booster = actionBooster;
@@ -137,9 +137,8 @@ public class Car : Obstacle {
             booster.effect(this);
         }
 
-        if(booster.count > 0) {
-            RaiseBoosterAction(booster, true);
-        } else {
+        RaiseBoosterAction(booster, true);
+        if(booster.count <= 0) {
             actionBooster = null;
             RaiseBoosterAction(null, false);
         }

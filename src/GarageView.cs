@@ -116,7 +116,7 @@ public class GarageView : MonoBehaviour
         
         
         if (garage.garageSlot.price < 0) {
-            AnalyticsDecorator.instance.sinkBeads("Vehicle", garage.garageSlot.price, garage.garageSlot.name);
+            AnalyticsDecorator.instance.sinkBeads("Vehicle", -garage.garageSlot.price, garage.garageSlot.name);
         }
         else {
             AnalyticsDecorator.instance.sinkCoins("Vehicle", garage.garageSlot.price, garage.garageSlot.name);
@@ -293,7 +293,7 @@ public class GarageView : MonoBehaviour
             // The currency for analytics is chosen by the car's price sign, not the upgrade's,
             // while the money check and deduction use the upgrade price.
             if (garage.garageSlot.price < 0) {
-                doodleRace.AnalyticsDecorator.instance.sinkBeads("Upgrade", price, "Acceleration");
+                doodleRace.AnalyticsDecorator.instance.sinkBeads("Upgrade", -price, "Acceleration");
             }
             else {
                 doodleRace.AnalyticsDecorator.instance.sinkCoins("Upgrade", price, "Acceleration");
@@ -309,7 +309,7 @@ public class GarageView : MonoBehaviour
             Player.AdjMoney(-price, price < 0);
             CarManager.Instance.AddUpgrade(CarUpgradeType.Handling, garage.garageSlot);
             if (garage.garageSlot.price < 0) {
-                doodleRace.AnalyticsDecorator.instance.sinkBeads("Upgrade", price, "Handling");
+                doodleRace.AnalyticsDecorator.instance.sinkBeads("Upgrade", -price, "Handling");
             }
             else {
                 doodleRace.AnalyticsDecorator.instance.sinkCoins("Upgrade", price, "Handling");
@@ -325,7 +325,7 @@ public class GarageView : MonoBehaviour
             Player.AdjMoney(-price, price < 0);
             CarManager.Instance.AddUpgrade(CarUpgradeType.Speed, garage.garageSlot);
             if (garage.garageSlot.price < 0) {
-                doodleRace.AnalyticsDecorator.instance.sinkBeads("Upgrade", price, "Speed");
+                doodleRace.AnalyticsDecorator.instance.sinkBeads("Upgrade", -price, "Speed");
             }
             else {
                 doodleRace.AnalyticsDecorator.instance.sinkCoins("Upgrade", price, "Speed");
@@ -341,7 +341,7 @@ public class GarageView : MonoBehaviour
             Player.AdjMoney(-price, price < 0);
             CarManager.Instance.AddUpgrade(CarUpgradeType.Robustness, garage.garageSlot);
             if (garage.garageSlot.price < 0) {
-                doodleRace.AnalyticsDecorator.instance.sinkBeads("Upgrade", price, "Robustness");
+                doodleRace.AnalyticsDecorator.instance.sinkBeads("Upgrade", -price, "Robustness");
             } else {
                 doodleRace.AnalyticsDecorator.instance.sinkCoins("Upgrade", price, "Robustness");
             }

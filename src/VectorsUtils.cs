@@ -29,9 +29,10 @@ public static class VectorsUtils {
     }
 
     /// <summary>
-    /// Angle from from to to around axis, in 0..360 degrees: the signed angle (clockwise positive,
-    /// looking down the axis) with negative values moved up by 360. Both vectors are first flattened
-    /// onto the plane normal to axis.
+    /// The angle in 0..360 degrees through which to turns clockwise onto from around axis, looking
+    /// down the axis from its tip (for Vector3.up from above: right from forward is 90), so the
+    /// steering wheel, turned by minus this angle, leans the way the car or the finger does. Both
+    /// vectors are first flattened onto the plane normal to axis.
     /// </summary>
     public static float Angle360(Vector3 from, Vector3 to, Vector3 axis) {
         Vector3 normal = axis.normalized;
@@ -39,7 +40,7 @@ public static class VectorsUtils {
         Vector3 flatTo = to - normal * Vector3.Dot(to, normal);
 
         float angle = Vector3.Angle(flatFrom, flatTo);
-        if(Vector3.Dot(normal, Vector3.Cross(flatFrom, flatTo)) < 0f) {
+        if(Vector3.Dot(normal, Vector3.Cross(flatFrom, flatTo)) > 0f) {
             angle = 360f - angle;
         }
 

@@ -161,6 +161,12 @@ namespace doodleRace
 			_mouseVelocity *= 1f - 0.6f * Time.smoothDeltaTime;
 			_standTransform.localRotation = Quaternion.AngleAxis(_scroll, Vector3.down);
 		}
+
+		public void Update()
+		{
+			updateInput();
+			updateRotation();
+		}
 		
 		public override void Awake()
 		{

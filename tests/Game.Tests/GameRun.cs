@@ -16,6 +16,14 @@ public static class GameRun
     {
         string dataPath = Path.Combine(Path.GetTempPath(), "race-tests", Guid.NewGuid().ToString("N"));
         Host.Reset(dataPath);
+        return Restart();
+    }
+
+    /// <summary>The app restarts on the same device: files, PlayerPrefs and scheduled notifications stay.</summary>
+    public static string Restart()
+    {
+        Host.Restart();
+        string dataPath = Application.persistentDataPath;
         GlobalSettings.File_save = Application.persistentDataPath + "//data";
         Set(typeof(SettingManager), "_instance", null);
         Set(typeof(SettingManager), "_data", new SettingData());

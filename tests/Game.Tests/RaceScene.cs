@@ -25,6 +25,8 @@ public class RaceScene
     {
         Cup cup;
         int index;
+        // The garage has loaded the save (and with it the campaign progress) before a track is picked.
+        Save save = GameSaver.GameSave;
         ShareData.loadedTrack = CompaingControl.Instance.GetTrackByName(trackName, out cup, out index);
         ShareData.curSeason = cup;
         RaceScene scene = new RaceScene();
@@ -35,6 +37,8 @@ public class RaceScene
 
     void Build(int opponentCount, int laps)
     {
+        opponents.Clear();
+        waypoints.Clear();
         GameObject root = Obj(null, "GrandPrix", typeof(GrandPrix), typeof(LevelRace), typeof(RaceManager), typeof(AICheatController));
         level = root.GetComponent<GrandPrix>();
         raceManager = root.GetComponent<RaceManager>();
@@ -65,6 +69,38 @@ public class RaceScene
 
         BuildControls();
         Add<CameraControl>(null, "Camera");
+    }
+
+    /// <summary>
+    /// Runs frames until the race starts and then until the player has finished, moving the player's car at 40
+    /// units a second (and, at a speed above 0, the computer cars at theirs) along the waypoints, as the physics would.
+    /// </summary>
+    public void Drive(float opponentSpeed = 0f)
+    {
+        List<Car> cars = new List<Car> { player };
+        if (opponentSpeed > 0f)
+        {
+            cars.AddRange(opponents);
+        }
+        int[] next = new int[cars.Count];
+        Racer racer = player.GetAI().racer;
+        Host.RunUntil(() => player.GetAI().isControlled, 5f);
+        for (float t = 0f; t < 120f && !racer.finished; t += 1f / 60f)
+        {
+            Host.Frame();
+            for (int i = 0; i < cars.Count; i++)
+            {
+                Transform car = cars[i].transform;
+                Vector3 target = waypoints[(next[i] + 1) % waypoints.Count].transform.position;
+                target.y = car.position.y;
+                car.position = Vector3.MoveTowards(car.position, target, (i == 0 ? 40f : opponentSpeed) * Time.deltaTime);
+                if ((car.position - target).sqrMagnitude < 0.01f)
+                {
+                    next[i]++;
+                }
+                car.rotation = Quaternion.LookRotation(waypoints[(next[i] + 1) % waypoints.Count].transform.position - car.position);
+            }
+        }
     }
 
     Car AddCar(string name, bool isPlayer, float side)
@@ -158,7 +194,7 @@ public class RaceScene
         controls = Add<ControlController>(null, "Controls");
         controls.actions = new Sprite[] { new Sprite { name = "action_Nitro" }, new Sprite { name = "action_Jump" } };
         controls.steeringWheel = Ui(controls.transform, "SteeringWheel", 960f, 540f, 1920f, 1080f);
-        Ui(controls.steeringWheel, "Rudder", 300f, 300f, 400f, 400f);
+        Hint(Ui(controls.steeringWheel, "Rudder", 300f, 300f, 400f, 400f, typeof(ElementAccentuator)));
         Ui(controls.steeringWheel, "Nitro", 1700f, 250f, 200f, 200f);
         Action(controls.steeringWheel);
         controls.swipe = Ui(controls.transform, "Swipe", 960f, 540f, 1920f, 1080f);
@@ -166,18 +202,24 @@ public class RaceScene
         controls.joystick = Ui(controls.transform, "Joystick", 960f, 540f, 1920f, 1080f);
         foreach (Transform layout in new[] { controls.touch, controls.joystick })
         {
-            Ui(layout, "Left", 200f, 200f, 300f, 300f);
-            Ui(layout, "Right", 600f, 200f, 300f, 300f);
+            Hint(Ui(layout, "Left", 200f, 200f, 300f, 300f, typeof(ElementAccentuator)));
+            Hint(Ui(layout, "Right", 600f, 200f, 300f, 300f, typeof(ElementAccentuator)));
             Action(layout);
         }
     }
 
-    /// <summary>The action button with its icon, badges and tutorial hint (off until the tutorial track turns it on).</summary>
+    /// <summary>A control's tutorial hint: off until the tutorial track turns it on.</summary>
+    static RectTransform Hint(RectTransform control)
+    {
+        control.GetComponent<ElementAccentuator>().enabled = false;
+        Add<Image>(control, "Active");
+        return control;
+    }
+
+    /// <summary>The action button with its icon, badges and tutorial hint.</summary>
     static void Action(Transform layout)
     {
-        RectTransform action = Ui(layout, "Action", 1700f, 600f, 200f, 200f, typeof(ElementAccentuator));
-        action.GetComponent<ElementAccentuator>().enabled = false;
-        Add<Image>(action, "Active");
+        RectTransform action = Hint(Ui(layout, "Action", 1700f, 600f, 200f, 200f, typeof(ElementAccentuator)));
         Add<Image>(action, "Icon");
         Obj(action, "Bevel");
         Add<Text>(Obj(action, "BevelBadge").transform, "Text");
