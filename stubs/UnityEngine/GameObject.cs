@@ -186,9 +186,16 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Calls the named method (private too) on every script of this object, with the argument when it takes one.</summary>
+        /// <summary>
+        /// Calls the named method (private too) on every script of this object, with the argument when it takes one;
+        /// an inactive object gets no message, like Unity.
+        /// </summary>
         public void SendMessage(string methodName, object value)
         {
+            if (!isLive)
+            {
+                return;
+            }
             foreach (Component c in components.ToArray())
             {
                 if (c is MonoBehaviour mb)

@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using StandIn;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using doodleRace;
 using GA = GameAnalyticsSDK.GameAnalytics;
@@ -71,6 +72,17 @@ public class RaceFinishTests
         Assert.Equal(2, Saved().progressTrack);
         Host.Frame();
         Assert.False(Everyplay.IsRecording());
+
+        // Through the results: with only an interstitial loaded the banner shows it, and Next goes for the cup's prize.
+        AdMobDecorator.instance.requestInterstitial();
+        race.menu.resultTable.nextButtonClick();
+        Host.Run(6f);
+        race.menu.resultProfit.nextButtonClick();
+        Host.Run(3f);
+        Assert.Equal(1, AdMobDecorator.instance.interstitialShowCount);
+        Host.RegisterScene("Loader", MenuScenes.BuildLoader);
+        race.menu.resultBanner.nextButtonClick();
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "DailyBonus", 4f));
         Assert.Empty(Host.errors);
     }
 }
