@@ -51,20 +51,7 @@ public class CarManager
         allCarsSlots = new List<CarSlot>();
         playerCarsSlots = new List<CarSlot>();
 
-        TextAsset asset = Resources.Load<TextAsset>(GlobalSettings.Asset_cars);
-        if (asset == null)
-        {
-            Debug.LogError("Car database \"" + GlobalSettings.Asset_cars + "\" was not found");
-            return;
-        }
-
-        CarDatabase database = JsonUtility.FromJson<CarDatabase>(asset.text);
-        if (database == null || database.cars == null)
-        {
-            Debug.LogError("Car database \"" + GlobalSettings.Asset_cars + "\" holds no cars");
-            return;
-        }
-
+        CarDatabase database = JsonUtility.FromJson<CarDatabase>(Resources.Load<TextAsset>(GlobalSettings.Asset_cars).text);
         foreach (CarSlot slot in database.cars)
         {
             UpdateStats(slot);
@@ -85,19 +72,13 @@ public class CarManager
         foreach (CarSlotSaver saved in cars)
         {
             CarSlot slot = FindCarSlotByCarName(saved.name);
-            if (slot == null)
-            {
-                Debug.LogWarning("Saved car \"" + saved.name + "\" is not in the car database");
-                continue;
-            }
-
             slot.bought = true;
             AddPlayerCar(slot);
 
-            slot.curHandlingUpgardePoint = ClampLevel(saved.handlingUpgrade, slot.handlingUpgrades);
-            slot.curAccelerationUpgardePoint = ClampLevel(saved.accelerationUpgrade, slot.accelerationUpgrades);
-            slot.curSpeedUpgradePoint = ClampLevel(saved.speedUpgrade, slot.speedUpgrades);
-            slot.curRobustnessUpgradePoint = ClampLevel(saved.robustnessUpgrade, slot.robustnessUpgrades);
+            slot.curHandlingUpgardePoint = saved.handlingUpgrade;
+            slot.curAccelerationUpgardePoint = saved.accelerationUpgrade;
+            slot.curSpeedUpgradePoint = saved.speedUpgrade;
+            slot.curRobustnessUpgradePoint = saved.robustnessUpgrade;
 
             UpdateStats(slot);
         }
@@ -114,27 +95,16 @@ public class CarManager
     }
 
     /// <summary>
-    /// Walks every slot in database order and wraps round; a slot not in the database gives the
-    /// first one.
+    /// Walks every slot in database order and wraps round.
     /// </summary>
     public CarSlot PrevSlot(CarSlot slot)
     {
-        if (allCarsSlots.Count == 0) return null;
-
-        int index = IndexOf(slot);
-        if (index < 0) return allCarsSlots[0];
-
-        return allCarsSlots[(index - 1 + allCarsSlots.Count) % allCarsSlots.Count];
+        return allCarsSlots[(allCarsSlots.IndexOf(slot) - 1 + allCarsSlots.Count) % allCarsSlots.Count];
     }
 
     public CarSlot NextSlot(CarSlot slot)
     {
-        if (allCarsSlots.Count == 0) return null;
-
-        int index = IndexOf(slot);
-        if (index < 0) return allCarsSlots[0];
-
-        return allCarsSlots[(index + 1) % allCarsSlots.Count];
+        return allCarsSlots[(allCarsSlots.IndexOf(slot) + 1) % allCarsSlots.Count];
     }
 
     public void AddPlayerCar(CarSlot slot)
@@ -154,42 +124,27 @@ public class CarManager
     }
 
     /// <summary>
-    /// Raises the level of the given upgrade by one, never past the end of its table, and updates
-    /// the slot's stats.
+    /// Raises the level of the given upgrade by one and updates the slot's stats.
     /// </summary>
     public void AddUpgrade(CarUpgradeType type, CarSlot slot)
     {
         switch (type)
         {
             case CarUpgradeType.Acceleration:
-                slot.curAccelerationUpgardePoint = ClampLevel(slot.curAccelerationUpgardePoint + 1, slot.accelerationUpgrades);
+                slot.curAccelerationUpgardePoint++;
                 break;
             case CarUpgradeType.Handling:
-                slot.curHandlingUpgardePoint = ClampLevel(slot.curHandlingUpgardePoint + 1, slot.handlingUpgrades);
+                slot.curHandlingUpgardePoint++;
                 break;
             case CarUpgradeType.Speed:
-                slot.curSpeedUpgradePoint = ClampLevel(slot.curSpeedUpgradePoint + 1, slot.speedUpgrades);
+                slot.curSpeedUpgradePoint++;
                 break;
             case CarUpgradeType.Robustness:
-                slot.curRobustnessUpgradePoint = ClampLevel(slot.curRobustnessUpgradePoint + 1, slot.robustnessUpgrades);
+                slot.curRobustnessUpgradePoint++;
                 break;
         }
 
         UpdateStats(slot);
-    }
-
-    private int IndexOf(CarSlot slot)
-    {
-        if (slot == null) return -1;
-
-        int index = allCarsSlots.IndexOf(slot);
-        return index >= 0 ? index : GetCarIndexByName(slot.name);
-    }
-
-    private static int ClampLevel(int level, CarUpgrade[] table)
-    {
-        int max = table == null ? 0 : table.Length;
-        return Mathf.Clamp(level, 0, max);
     }
 
     /// <summary>
@@ -206,10 +161,9 @@ public class CarManager
     private static float Stat(float baseValue, CarUpgrade[] table, int level)
     {
         float value = baseValue;
-        int bought = ClampLevel(level, table);
-        for (int i = 0; i < bought; i++)
+        for (int i = 0; i < level; i++)
         {
-            if (table[i] != null) value += table[i].value;
+            value += table[i].value;
         }
         return Mathf.Clamp01(value);
     }

@@ -25,12 +25,11 @@ public class UpgradePanel : MonoBehaviour
     {
         set
         {
-            int level;
-            int nextPrice;
-            bool hasNext = getLevel(value, out level, out nextPrice);
-
+            CarUpgrade[] table;
+            int level = getLevel(value, out table);
+            bool hasNext = level < table.Length;
             levelText.text = level.ToString();
-            priceText.text = hasNext ? NumberFormatter.format(Math.Abs(nextPrice)) : string.Empty;
+            priceText.text = hasNext ? NumberFormatter.format(Math.Abs(table[level].price)) : string.Empty;
             addButton.gameObject.SetActive(value.bought && hasNext);
         }
     }
@@ -44,53 +43,24 @@ public class UpgradePanel : MonoBehaviour
     }
 
     /// <summary>
-    /// The slot's level for this row's type, and whether the table holds a next level (its price).
+    /// The slot's level for this row's type, and that type's upgrade table.
     /// </summary>
-    private bool getLevel(CarSlot slot, out int level, out int nextPrice)
+    private int getLevel(CarSlot slot, out CarUpgrade[] table)
     {
-        nextPrice = 0;
-
         switch (type)
         {
             case CarUpgradeType.Acceleration:
-                level = slot.curAccelerationUpgardePoint;
-                if (slot.accelerationUpgrades != null && level >= 0 && level < slot.accelerationUpgrades.Length)
-                {
-                    nextPrice = slot.accelerationUpgrades[level].price;
-                    return true;
-                }
-                return false;
-
+                table = slot.accelerationUpgrades;
+                return slot.curAccelerationUpgardePoint;
             case CarUpgradeType.Handling:
-                level = slot.curHandlingUpgardePoint;
-                if (slot.handlingUpgrades != null && level >= 0 && level < slot.handlingUpgrades.Length)
-                {
-                    nextPrice = slot.handlingUpgrades[level].price;
-                    return true;
-                }
-                return false;
-
+                table = slot.handlingUpgrades;
+                return slot.curHandlingUpgardePoint;
             case CarUpgradeType.Speed:
-                level = slot.curSpeedUpgradePoint;
-                if (slot.speedUpgrades != null && level >= 0 && level < slot.speedUpgrades.Length)
-                {
-                    nextPrice = slot.speedUpgrades[level].price;
-                    return true;
-                }
-                return false;
-
-            case CarUpgradeType.Robustness:
-                level = slot.curRobustnessUpgradePoint;
-                if (slot.robustnessUpgrades != null && level >= 0 && level < slot.robustnessUpgrades.Length)
-                {
-                    nextPrice = slot.robustnessUpgrades[level].price;
-                    return true;
-                }
-                return false;
-
+                table = slot.speedUpgrades;
+                return slot.curSpeedUpgradePoint;
             default:
-                level = 0;
-                return false;
+                table = slot.robustnessUpgrades;
+                return slot.curRobustnessUpgradePoint;
         }
     }
 }

@@ -20,72 +20,27 @@ namespace doodleRace
 		/// </summary>
 		public float swell = 0.25f;
 
-		private Transform _solid = null;
-		private Transform _open = null;
-
+		private Transform _solid;
+		private Transform _open;
 		private bool _isAnimating = false;
 		private float _elapsed = 0f;
-		private Vector3 _solidScale = Vector3.one;
 
-		private Transform solid
+		private void Awake()
 		{
-			get
-			{
-				if(_solid == null)
-				{
-					_solid = transform.Find("Solid");
-				}
-				return _solid;
-			}
-		}
-
-		private Transform open
-		{
-			get
-			{
-				if(_open == null)
-				{
-					_open = transform.Find("Open");
-				}
-				return _open;
-			}
+			_solid = transform.Find("Solid");
+			_open = transform.Find("Open");
 		}
 
 		public void stateSolid()
 		{
-			if(_isAnimating)
-			{
-				_isAnimating = false;
-				solid.localScale = _solidScale;
-			}
-
-			solid.gameObject.SetActive(true);
-			open.gameObject.SetActive(false);
+			_solid.gameObject.SetActive(true);
+			_open.gameObject.SetActive(false);
 		}
 
 		public void animate()
 		{
-			if(!_isAnimating)
-			{
-				_solidScale = solid.localScale;
-			}
-
 			_isAnimating = true;
 			_elapsed = 0f;
-		}
-
-		private void complete()
-		{
-			_isAnimating = false;
-
-			solid.localScale = _solidScale;
-			solid.gameObject.SetActive(false);
-			open.gameObject.SetActive(true);
-
-			if(onCompleteEvent != null)
-			{
-				onCompleteEvent();
-			}
 		}
 
 		private void Update()
@@ -96,15 +51,20 @@ namespace doodleRace
 			}
 
 			_elapsed += Time.deltaTime;
+			float progress = LerpEase.easeInOut(Mathf.Clamp01(_elapsed / duration));
+			_solid.localScale = Vector3.one * (1f + swell * progress);
 
+			// The box bursts open at the end of the swell.
 			if(_elapsed >= duration)
 			{
-				complete();
-				return;
+				_isAnimating = false;
+				_solid.gameObject.SetActive(false);
+				_open.gameObject.SetActive(true);
+				if(onCompleteEvent != null)
+				{
+					onCompleteEvent();
+				}
 			}
-
-			float progress = LerpEase.easeInOut(Mathf.Clamp01(_elapsed / duration));
-			solid.localScale = _solidScale * (1f + swell * progress);
 		}
 	}
 }

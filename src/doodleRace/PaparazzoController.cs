@@ -11,7 +11,7 @@ namespace doodleRace
 		public ScreenshotData getScreenShotData()
 		{
 			ScreenshotData data = new ScreenshotData();
-			data.texture = new Texture2D(Mathf.Max(1, Screen.width), Mathf.Max(1, Screen.height));
+			data.texture = new Texture2D(Screen.width, Screen.height);
 			return data;
 		}
 	}

@@ -44,23 +44,11 @@ namespace doodleRace
 		}
 
 		/// <summary>
-		/// Seasons (cups) of campaign 0 the player has reached: the saved cup's number, or every cup
-		/// once progress has moved past campaign 0. At least 1.
+		/// Seasons (cups) the player has reached: the saved cup's number.
 		/// </summary>
 		public static int SeasonsAvailable()
 		{
-			Save save = GameSaver.GameSave;
-			if(save == null)
-			{
-				return 1;
-			}
-
-			if(save.progressCompaing > 0)
-			{
-				return Math.Max(1, CompaingControl.Instance.GetCompaingByNum(0).cups.Length);
-			}
-
-			return Math.Max(1, save.progressCup + 1);
+			return GameSaver.GameSave.progressCup + 1;
 		}
 	}
 }

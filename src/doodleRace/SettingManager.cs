@@ -48,7 +48,7 @@ namespace doodleRace
 		}
 
 		/// <summary>
-		/// Loads the settings file, or starts from defaults when there is none or it cannot be read.
+		/// Loads the settings file, or starts from defaults when there is none.
 		/// Runs once per process; later calls do nothing.
 		/// </summary>
 		public void init()
@@ -58,20 +58,7 @@ namespace doodleRace
 				return;
 			}
 
-			SettingData loaded = null;
-			if(BinarySaver.FileExist(settingsPath))
-			{
-				try
-				{
-					loaded = JsonUtility.FromJson<SettingData>(JSONSaver.Load(settingsPath));
-				}
-				catch(Exception e)
-				{
-					Debug.LogWarning("Settings weren't loaded: " + e.Message);
-				}
-			}
-
-			_data = loaded != null ? loaded : new SettingData();
+			_data = BinarySaver.FileExist(settingsPath) ? JsonUtility.FromJson<SettingData>(JSONSaver.Load(settingsPath)) : new SettingData();
 			// The session count starts anew with every launch.
 			_data.gameSessionCount = 0;
 			_isInitialized = true;
@@ -84,14 +71,7 @@ namespace doodleRace
 		/// </summary>
 		public void flush()
 		{
-			try
-			{
-				JSONSaver.Save(JsonUtility.ToJson(_data), settingsPath);
-			}
-			catch(Exception e)
-			{
-				Debug.LogError("Settings weren't saved: " + e.Message);
-			}
+			JSONSaver.Save(JsonUtility.ToJson(_data), settingsPath);
 		}
 
 		/// <summary>
@@ -116,9 +96,8 @@ namespace doodleRace
 			}
 
 			DateTime now = DateTime.UtcNow;
-			if(_data.chargeTime == 0 || _data.chargeTime > now.Ticks)
+			if(_data.chargeTime == 0)
 			{
-				// No stamp yet, or the clock was turned back: count from now.
 				_data.chargeTime = now.Ticks;
 				return;
 			}
@@ -160,7 +139,7 @@ namespace doodleRace
 		}
 
 		/// <summary>
-		/// Seconds left until the next daily gift, at most 24 hours; 0 when it is due or was never
+		/// Seconds left until the next daily gift; 0 when it is due or was never
 		/// claimed.
 		/// </summary>
 		public float getDailyBonusDelay()
@@ -171,15 +150,7 @@ namespace doodleRace
 			}
 
 			TimeSpan left = new DateTime(_data.dailyBonusTime) + DailyBonusInterval - DateTime.UtcNow;
-			if(left <= TimeSpan.Zero)
-			{
-				return 0f;
-			}
-			if(left > DailyBonusInterval)
-			{
-				left = DailyBonusInterval;
-			}
-			return (float)left.TotalSeconds;
+			return left <= TimeSpan.Zero ? 0f : (float)left.TotalSeconds;
 		}
 	}
 }
