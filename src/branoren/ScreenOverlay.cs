@@ -74,14 +74,6 @@ namespace branoren
 			_alpha = fromAlpha;
 		}
 
-		private void Awake()
-		{
-			if(_instance == null)
-			{
-				_instance = this;
-			}
-		}
-
 		private void Update()
 		{
 			if(!_isFading)

@@ -47,13 +47,5 @@ namespace doodleRace
 			_playedSounds.Add(soundName);
 			Debug.Log("SoundPlayer::play(): " + soundName + (value != 0 ? ", value=" + value : string.Empty));
 		}
-
-		private void Awake()
-		{
-			if(_instance == null)
-			{
-				_instance = this;
-			}
-		}
 	}
 }
