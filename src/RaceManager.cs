@@ -82,25 +82,14 @@ public class RaceManager : MonoBehaviour {
     /// the car to the scene's controls.
     /// </summary>
     private void Start() {
-        if(playerRacer == null) {
-            Debug.LogWarning("RaceManager: no AI with isPlayer in the scene.");
-            return;
-        }
-
         Car car = playerRacer.ai.GetCar();
 
-        Save save = GameSaver.GameSave;
-        if(save != null && !string.IsNullOrEmpty(save.car)) {
-            CarSlot slot = CarManager.Instance.FindPlayerCarSlotByCarName(save.car);
-            if(slot != null) {
-                car.carslot = slot;
-            }
+        CarSlot slot = CarManager.Instance.FindPlayerCarSlotByCarName(GameSaver.GameSave.car);
+        if(slot != null) {
+            car.carslot = slot;
         }
 
-        ControlController controller = Object.FindObjectOfType<ControlController>();
-        if(controller != null) {
-            controller.Init(car);
-        }
+        Object.FindObjectOfType<ControlController>().Init(car);
     }
 
     /// <summary>
@@ -108,11 +97,7 @@ public class RaceManager : MonoBehaviour {
     /// one, with the AI's waypoint trackers reset there.
     /// </summary>
     private void OnHelpMe(AI ai) {
-        if(_lap.Count == 0) {
-            return;
-        }
-
-        int index = Mathf.Clamp(ai.currentPathWaypoint, 0, _lap.Count - 1);
+        int index = ai.currentPathWaypoint;
         Waypoint waypoint = _lap[index];
         Vector3 ahead = _lap[(index + 1) % _lap.Count].transform.position - waypoint.transform.position;
         ahead.y = 0f;
