@@ -49,6 +49,5 @@ namespace UnityEngine
         public ContactPoint[] contacts { get; }
         /// <summary>The other object's collider.</summary>
         public Collider collider { get; }
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
     }
 }
