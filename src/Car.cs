@@ -3,10 +3,9 @@ using UnityEngine;
 using doodleRace;
 
 /// <summary>
-/// A simplified kinematic car: it turns its yaw toward the wanted direction, changes its speed by
-/// the throttle and sets its Rigidbody's velocity along its heading. The engine's wheel physics is
-/// not rebuilt. It also collects and fires action boosters and counts its racer's crashes, hits
-/// and air time.
+/// A kinematic car: it turns its yaw toward the wanted direction, changes its speed by the
+/// throttle and sets its Rigidbody's velocity along its heading. It also collects and fires action
+/// boosters and counts its racer's crashes, hits and air time.
 /// </summary>
 [RequireComponent(typeof(Rigidbody))]
 public class Car : Obstacle {
@@ -195,8 +194,9 @@ public class Car : Obstacle {
 
     /// <summary>
     /// Throttle changes the speed by acceleration; no throttle rolls it to a stop at the same rate.
-    /// The speed stays within -maxSpeed/4 and the top speed; above the top speed (after a nitro) it
-    /// comes down at the acceleration rate.
+    /// A partial forward throttle takes the speed toward that part of the top speed, coming down
+    /// to it at the acceleration rate. The speed stays within -maxSpeed/4 and the top speed; above
+    /// the top speed (after a nitro) it comes down at the acceleration rate.
     /// </summary>
     private void Accelerate(float deltaTime) {
         float throttle = Mathf.Clamp(_moveVector.y, -1f, 1f);
@@ -211,6 +211,9 @@ public class Car : Obstacle {
         float speed = _speed;
         if(Mathf.Approximately(throttle, 0f)) {
             speed = Mathf.MoveTowards(speed, 0f, rate * deltaTime);
+        } else if(throttle > 0f && throttle < 1f) {
+            float partSpeed = topSpeed * throttle;
+            speed = speed > partSpeed ? Mathf.MoveTowards(speed, partSpeed, rate * deltaTime) : Mathf.Min(speed + rate * throttle * deltaTime, partSpeed);
         } else {
             speed += rate * throttle * deltaTime;
         }
@@ -220,8 +223,8 @@ public class Car : Obstacle {
     }
 
     /// <summary>
-    /// The host simulates no gravity: a car moving vertically (e.g. after a jump) falls back with
-    /// gravity and lands at the height it left; a car at rest vertically keeps its height.
+    /// A car moving vertically (e.g. after a jump) falls back with gravity and lands at the height
+    /// it left; a car at rest vertically keeps its height.
     /// </summary>
     private float VerticalSpeed(float deltaTime) {
         float verticalSpeed = _rigidbody.velocity.y;
@@ -243,7 +246,7 @@ public class Car : Obstacle {
     }
 
     /// <summary>
-    /// Vertical movement is the only airborne signal the stand-in engine gives.
+    /// The car is in the air while it moves vertically.
     /// </summary>
     private void CountAirTime(float deltaTime) {
         Racer racer = GetRacer();

@@ -9,7 +9,7 @@ namespace branoren
 	/// </summary>
 	public static class LocaleManager
 	{
-		private const string DefaultLocale = "en";
+		private const string DEFAULT_LOCALE = "en";
 
 		private static string _locale = null;
 		private static Dictionary<string, string> _strings = null;
@@ -36,7 +36,7 @@ namespace branoren
 		{
 			if(_strings == null)
 			{
-				locale = DefaultLocale;
+				locale = DEFAULT_LOCALE;
 			}
 
 			string text;

@@ -5,7 +5,8 @@ namespace branoren
 	/// <summary>
 	/// Full-screen fade shared by every scene. Fades run in unscaled time (a quit from the pause menu
 	/// fades while time is stopped) and dispatch "complete" when they end: fadeOut always, fadeIn when
-	/// asked. A new fade replaces a running one.
+	/// asked. A new fade replaces a running one. The sound fades with the screen: the listener's
+	/// volume is 1 - alpha.
 	/// </summary>
 	public class ScreenOverlay : MonoBehaviourDispatcher
 	{
@@ -43,6 +44,11 @@ namespace branoren
 		public float alpha
 		{
 			get { return _alpha; }
+			private set
+			{
+				_alpha = value;
+				AudioListener.volume = 1f - value;
+			}
 		}
 
 		/// <summary>
@@ -71,7 +77,7 @@ namespace branoren
 			_dispatchComplete = dispatch;
 			_isFading = true;
 
-			_alpha = fromAlpha;
+			alpha = fromAlpha;
 		}
 
 		private void Update()
@@ -97,7 +103,7 @@ namespace branoren
 
 			if(_elapsed >= _duration)
 			{
-				_alpha = _toAlpha;
+				alpha = _toAlpha;
 				_isFading = false;
 
 				if(_dispatchComplete)
@@ -107,7 +113,7 @@ namespace branoren
 				return;
 			}
 
-			_alpha = Mathf.Lerp(_fromAlpha, _toAlpha, _elapsed / _duration);
+			alpha = Mathf.Lerp(_fromAlpha, _toAlpha, _elapsed / _duration);
 		}
 	}
 }

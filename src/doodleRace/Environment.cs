@@ -12,12 +12,10 @@ namespace doodleRace
 		public AudioMixerSnapshot silence;
 
 		/// <summary>
-		/// Turns the sound back on (Level.Start mutes it; an ad fades to silence).
+		/// Returns to the normal mix (an ad fades to silence).
 		/// </summary>
 		public void applySettings()
 		{
-			AudioListener.volume = 1f;
-
 			if(normal != null)
 			{
 				normal.TransitionTo(0.5f);

@@ -14,7 +14,7 @@ namespace doodleRace
 		/// The garage calls AdjMoney(-price, price &lt; 0) to pay a price (coins >= 0, beads &lt; 0). For
 		/// coins amount is the change: a price of 1500 passes -1500. For beads, whose prices are
 		/// negative, amount is the number of beads taken: a price of -50 passes 50 and takes 50 beads (a
-		/// negative amount gives beads). Gains are added to coinsOverall / beadsOverall.
+		/// negative amount gives beads).
 		/// </summary>
 		public static void AdjMoney(int amount, bool isBeads)
 		{
@@ -23,18 +23,10 @@ namespace doodleRace
 			if(isBeads)
 			{
 				data.beads -= amount;
-				if(amount < 0)
-				{
-					data.beadsOverall -= amount;
-				}
 			}
 			else
 			{
 				data.coins += amount;
-				if(amount > 0)
-				{
-					data.coinsOverall += amount;
-				}
 			}
 
 			if(OnAdjMoney != null)

@@ -34,8 +34,33 @@ namespace doodleRace
 		/// <summary>Control scheme used on Android and iOS.</summary>
 		public ControlType control = ControlType.SteeringWheel;
 
-		public int coins;
-		public int beads;
+		/// <summary>Every rise of the balance is also added to coinsOverall.</summary>
+		public int coins
+		{
+			get { return _coins; }
+			set
+			{
+				if(value > _coins)
+				{
+					coinsOverall += value - _coins;
+				}
+				_coins = value;
+			}
+		}
+
+		/// <summary>Every rise of the balance is also added to beadsOverall.</summary>
+		public int beads
+		{
+			get { return _beads; }
+			set
+			{
+				if(value > _beads)
+				{
+					beadsOverall += value - _beads;
+				}
+				_beads = value;
+			}
+		}
 
 		/// <summary>Coins and beads ever gained.</summary>
 		public int coinsOverall;
@@ -74,6 +99,11 @@ namespace doodleRace
 		public bool fxEnabled;
 
 		public string locale = "en";
+
+		[SerializeField]
+		private int _coins;
+		[SerializeField]
+		private int _beads;
 
 		[SerializeField]
 		private long _gameRatedReminder;

@@ -9,13 +9,13 @@ namespace doodleRace
 	/// </summary>
 	public class SettingManager
 	{
-		private const int MaxCharge = 10;
-		private const int AdsRewardCoins = 25;
-		private const int DailyBonusCoins = 50;
+		private const int MAX_CHARGE = 10;
+		private const int ADS_REWARD_COINS = 25;
+		private const int DAILY_BONUS_COINS = 50;
 
 		/// <summary>One charge is regained per this time.</summary>
-		private static readonly TimeSpan ChargeInterval = TimeSpan.FromMinutes(15);
-		private static readonly TimeSpan DailyBonusInterval = TimeSpan.FromHours(24);
+		private static readonly TimeSpan CHARGE_INTERVAL = TimeSpan.FromMinutes(15);
+		private static readonly TimeSpan DAILY_BONUS_INTERVAL = TimeSpan.FromHours(24);
 
 		private static SettingManager _instance = null;
 		public static SettingManager instance
@@ -89,7 +89,7 @@ namespace doodleRace
 		/// </summary>
 		public void chargeInvalidate()
 		{
-			if(_data.charge >= MaxCharge)
+			if(_data.charge >= MAX_CHARGE)
 			{
 				_data.chargeTime = 0;
 				return;
@@ -102,21 +102,21 @@ namespace doodleRace
 				return;
 			}
 
-			long gained = (now.Ticks - _data.chargeTime) / ChargeInterval.Ticks;
+			long gained = (now.Ticks - _data.chargeTime) / CHARGE_INTERVAL.Ticks;
 			if(gained <= 0)
 			{
 				return;
 			}
 
-			if(gained >= MaxCharge - _data.charge)
+			if(gained >= MAX_CHARGE - _data.charge)
 			{
-				_data.charge = MaxCharge;
+				_data.charge = MAX_CHARGE;
 				_data.chargeTime = 0;
 			}
 			else
 			{
 				_data.charge += (int)gained;
-				_data.chargeTime += gained * ChargeInterval.Ticks;
+				_data.chargeTime += gained * CHARGE_INTERVAL.Ticks;
 			}
 		}
 
@@ -125,7 +125,7 @@ namespace doodleRace
 		/// </summary>
 		public int getAdsReward()
 		{
-			return AdsRewardCoins;
+			return ADS_REWARD_COINS;
 		}
 
 		/// <summary>
@@ -135,7 +135,7 @@ namespace doodleRace
 		public int getDailyBonus()
 		{
 			_data.dailyBonusTime = DateTime.UtcNow.Ticks;
-			return DailyBonusCoins;
+			return DAILY_BONUS_COINS;
 		}
 
 		/// <summary>
@@ -149,7 +149,7 @@ namespace doodleRace
 				return 0f;
 			}
 
-			TimeSpan left = new DateTime(_data.dailyBonusTime) + DailyBonusInterval - DateTime.UtcNow;
+			TimeSpan left = new DateTime(_data.dailyBonusTime) + DAILY_BONUS_INTERVAL - DateTime.UtcNow;
 			return left <= TimeSpan.Zero ? 0f : (float)left.TotalSeconds;
 		}
 	}

@@ -215,7 +215,7 @@ namespace doodleRace
 						if(int.TryParse(commandArgs[1], out coins))
 						{
 							SettingManager.data.coins = coins;
-							coins = SettingManager.data.coins;
+							this.coins = SettingManager.data.coins;
 						}
 					}
 					break;
@@ -229,7 +229,7 @@ namespace doodleRace
 						if(int.TryParse(commandArgs[1], out beads))
 						{
 							SettingManager.data.beads = beads;
-							beads = SettingManager.data.beads;
+							this.beads = SettingManager.data.beads;
 						}
 					}
 					break;

@@ -5,8 +5,7 @@ using UnityEngine;
 namespace doodleRace
 {
 	/// <summary>
-	/// Plays named sound effects. Sound output is a device, so each sound asked for is recorded and
-	/// logged.
+	/// Plays named sound effects; each sound asked for is logged.
 	/// </summary>
 	public class SoundPlayer : MonoBehaviour
 	{

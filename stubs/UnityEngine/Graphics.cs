@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's graphics: sprites and textures (a texture is blank: no renderer is rebuilt, but
-// EncodeToPNG gives real PNG bytes), particle systems (their settings only), and Gizmos, which records the shapes
-// drawn in a draw pass.
+// EncodeToPNG gives real PNG bytes), the screen capture (a blank texture), particle systems (their settings only),
+// and Gizmos, which records the shapes drawn in a draw pass.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,6 +26,15 @@ namespace UnityEngine
 
         public int width { get; }
         public int height { get; }
+    }
+
+    public static class ScreenCapture
+    {
+        /// <summary>No renderer is rebuilt: the capture is a blank texture of the screen's size.</summary>
+        public static Texture2D CaptureScreenshotAsTexture()
+        {
+            return new Texture2D(Screen.width, Screen.height);
+        }
     }
 
     public static class ImageConversion

@@ -12,7 +12,7 @@ public class ConsoleTests
     public void TypedCommandsSetTheValuesAndReachTheAds()
     {
         GameRun.Start();
-        GarageScene.Load();
+        GarageScene g = GarageScene.Load();
         Console.submit("?");
         Assert.StartsWith("Console command list:", Last);
         foreach (string command in new[] { "coins 500", "beads 20", "charge 3", "coins many", "beads", "ads-get r", "ads-get i", "ads r", "ads i" })
@@ -20,6 +20,7 @@ public class ConsoleTests
             Console.submit(command);
         }
         Assert.Equal((500, 20, 3), (SettingManager.data.coins, SettingManager.data.beads, SettingManager.data.charge));
+        Assert.Equal(("500", "20"), (g.coins.text, g.beads.text));
         AdMobDecorator ads = AdMobDecorator.instance;
         Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { ads.rewardedRequestCount, ads.interstitialRequestCount, ads.rewardedShowCount, ads.interstitialShowCount });
         Console.submit("send-score");

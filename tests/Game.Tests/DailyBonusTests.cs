@@ -51,7 +51,7 @@ public class DailyBonusTests
 
         Assert.Equal("50", Claim(menu.collectBonusButtonClick));
         Assert.Equal(50, SettingManager.data.winning);
-        Assert.Equal(0, SettingManager.data.coins);
+        Assert.Equal((0, 1f), (SettingManager.data.coins, AudioListener.volume));
 
         menu.nextButtonClick();
         Host.Frame();

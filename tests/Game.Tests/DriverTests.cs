@@ -34,7 +34,7 @@ public class DriverTests
     }
 
     [Fact]
-    public void TurnedRoundItReportsWrongWay()
+    public void FacingACornerItSlowsAndTurnedRoundItReportsWrongWay()
     {
         RaceScene race = Race();
         AI ai = race.opponents[0].GetAI();
@@ -43,6 +43,12 @@ public class DriverTests
         ai.OnRightWay += (sender, e) => right++;
         Host.Run(6f);
         Assert.True(wrong == 0 && right > 0);
+        Quaternion heading = ai.transform.rotation;
+        float speed = race.opponents[0].GetSpeed();
+        ai.transform.rotation = Quaternion.AngleAxis(90f, Vector3.up) * heading;
+        Host.Run(0.2f);
+        Assert.True(race.opponents[0].GetSpeed() < speed);
+        ai.transform.rotation = heading;
         right = 0;
         ai.transform.rotation = Quaternion.AngleAxis(180f, Vector3.up) * ai.transform.rotation;
         Host.Run(0.1f);

@@ -1,4 +1,5 @@
 using System.IO;
+using Firebase.Analytics;
 using GameAnalyticsSDK;
 using StandIn;
 using UnityEngine;
@@ -47,6 +48,7 @@ public class GarageTests
         Assert.Equal("500", g.coins.text);
         Assert.True(SettingManager.data.tutorialVehiclePurchase && !g.menu.tutorialToast.isVisible);
         Assert.True(Reported("design(Unlock:01-Tractor:1)") && Reported("resource(Sink, Coins, 1500, Vehicle, Tractor)"));
+        Assert.Contains("event Unlock(Vehicle=01-Tractor, Track=1, Coins=2000, Beads=60)", FirebaseAnalytics.events.ConvertAll(e => e.ToString()));
         Assert.Equal(new[] { "<ACHIEVEMENT_ID_FARMER>", "<ACHIEVEMENT_ID_WE_ARE_THE_CHAMPIONS>", "<ACHIEVEMENT_ID_DOUBLE_TROUBLE>" }, SocialDecorator.instance.reportedAchievements);
 
         g = GarageScene.Load();

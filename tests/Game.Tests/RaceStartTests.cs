@@ -50,6 +50,7 @@ public class RaceStartTests
             Assert.False(Shown("PauseButton"));
         }
         Assert.True(Host.RunUntil(Started, 1f));
+        Assert.Equal(1f, AudioListener.volume);
         Assert.True(Shown("PauseButton"));
         Assert.False(Shown("TrafficLights"));
         Host.Run(5f);
