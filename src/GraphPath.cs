@@ -7,21 +7,11 @@ using UnityEngine;
 public class GraphPath : MonoBehaviour {
 
     /// <summary>
-    /// The lap's waypoints. reverse drives the lap the other way round from the same start
-    /// waypoint; includeInactive also takes waypoints whose objects are inactive.
+    /// The lap's waypoints from the start waypoint (its callers pass reverse false);
+    /// includeInactive also takes waypoints whose objects are inactive.
     /// </summary>
     public List<Waypoint> GetLapPath(bool reverse, bool includeInactive) {
-        List<Waypoint> lap = new List<Waypoint>(GetComponentsInChildren<Waypoint>(includeInactive));
-
-        if(reverse && lap.Count > 1) {
-            lap.Reverse();
-            // The start waypoint, now last, is moved back to the front.
-            Waypoint start = lap[lap.Count - 1];
-            lap.RemoveAt(lap.Count - 1);
-            lap.Insert(0, start);
-        }
-
-        return lap;
+        return new List<Waypoint>(GetComponentsInChildren<Waypoint>(includeInactive));
     }
 
 }

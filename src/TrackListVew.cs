@@ -22,12 +22,6 @@ public class TrackListVew : MonoBehaviour
         gameObject.SetActive(true);
     }
 
-    public void close()
-    {
-        gameObject.SetActive(false);
-        SoundPlayer.instance.play("ButtonClick");
-    }
-
     public void SetCup(int cupIndex)
     {
         _cupIndex = cupIndex;
@@ -83,36 +77,6 @@ public class TrackListVew : MonoBehaviour
         ShareData.loadedTrack = track;
 
         Loader.loadScene(track.scene_name);
-    }
-
-    /// <summary>
-    /// The cup arrows step the campaign's current cup from the shown one (wrapping at the ends).
-    /// </summary>
-    public void nextCupButtonClick()
-    {
-        CompaingControl.Instance.SetCurentCup(_cupIndex);
-        showCup(CompaingControl.Instance.GetNextCup());
-        SoundPlayer.instance.play("ButtonClick");
-    }
-
-    public void prevCupButtonClick()
-    {
-        CompaingControl.Instance.SetCurentCup(_cupIndex);
-        showCup(CompaingControl.Instance.GetPrevCup());
-        SoundPlayer.instance.play("ButtonClick");
-    }
-
-    private void showCup(Cup cup)
-    {
-        Cup[] cups = CompaingControl.Instance.GetCompaingByNum(0).cups;
-        for (int i = 0; i < cups.Length; i++)
-        {
-            if (cups[i] == cup)
-            {
-                SetCup(i);
-                return;
-            }
-        }
     }
 
     private bool isPlayable(int trackIndex)

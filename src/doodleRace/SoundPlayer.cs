@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using UnityEngine;
 
 namespace doodleRace
@@ -28,22 +26,11 @@ namespace doodleRace
 			}
 		}
 
-		private readonly List<string> _playedSounds = new List<string>();
-
-		/// <summary>
-		/// The names of the sounds played, oldest first.
-		/// </summary>
-		public ReadOnlyCollection<string> playedSounds
-		{
-			get { return _playedSounds.AsReadOnly(); }
-		}
-
 		/// <summary>
 		/// value is the clip's volume or delay where a caller gives one.
 		/// </summary>
 		public void play(string soundName, float value = 0)
 		{
-			_playedSounds.Add(soundName);
 			Debug.Log("SoundPlayer::play(): " + soundName + (value != 0 ? ", value=" + value : string.Empty));
 		}
 	}

@@ -57,17 +57,6 @@ namespace GooglePlayGames.Native.Cwrapper
             }
         }
 
-        internal static int CaptureCapabilitiesResponseCount
-        {
-            get
-            {
-                lock (_responses)
-                {
-                    return _responses.Count;
-                }
-            }
-        }
-
         internal static void VideoManager_GetCaptureCapabilitiesResponse_Dispose(HandleRef self)
         {
             lock (_responses)

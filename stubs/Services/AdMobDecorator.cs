@@ -30,7 +30,6 @@ namespace doodleRace
 		public int nativeRequestCount { get; private set; }
 		public int rewardedShowCount { get; private set; }
 		public int interstitialShowCount { get; private set; }
-		public int nativeShowCount { get; private set; }
 
 		public void requestRewardedVideo()
 		{
@@ -94,7 +93,6 @@ namespace doodleRace
 			}
 			isNativeAvailable = false;
 			isNativeShown = true;
-			nativeShowCount++;
 			Debug.Log("AdMobDecorator: showNative");
 		}
 

@@ -16,8 +16,6 @@ namespace doodleRace
 		/// </summary>
 		public readonly List<string> reportedAchievements = new List<string>();
 
-		public int authenticateCount { get; private set; }
-
 		public bool isAuthenticated { get { return false; } }
 
 		/// <summary>
@@ -27,7 +25,6 @@ namespace doodleRace
 
 		public void authenticate()
 		{
-			authenticateCount++;
 			Debug.Log("SocialDecorator: authenticate: sign-in failed (no service)");
 		}
 

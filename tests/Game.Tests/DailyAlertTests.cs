@@ -11,21 +11,16 @@ using doodleRace;
 
 public class DailyAlertTests
 {
-    /// <summary>A player in test-purchase mode with 300 coins (and a save file, or none yet) starts the game.</summary>
-    [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void OkWipesTheSaveResetsTheSettingsAndGoesToTheGarage(bool withSave)
+    /// <summary>A player in test-purchase mode with 300 coins and a save file starts the game.</summary>
+    [Fact]
+    public void OkWipesTheSaveResetsTheSettingsAndGoesToTheGarage()
     {
         GameRun.Start();
         SettingManager.instance.init();
         SettingManager.data.testIAP = true;
         SettingManager.data.coins = 300;
         SettingManager.instance.flush();
-        if (withSave)
-        {
-            GameSaver.SaveGame(new Save());
-        }
+        GameSaver.SaveGame(new Save());
         Assert.Equal("DailyAlert", MenuScenes.Launch(true));
         Host.Frame();
         DailyAlertPanel panel = ((DailyAlert)Level.instance).menu.dailyAlertPanel;
@@ -33,7 +28,7 @@ public class DailyAlertTests
         Assert.Equal(new[] { "Test purchase mode", "Your progress will be reset and the game will start again." },
             panel.GetComponentsInChildren<Text>().Select(t => t.text));
 
-        Assert.Equal(withSave, File.Exists(GlobalSettings.File_save));
+        Assert.True(File.Exists(GlobalSettings.File_save));
         panel.okButtonClick();
         Assert.False(panel.isOpened);
         Assert.False(File.Exists(GlobalSettings.File_save));

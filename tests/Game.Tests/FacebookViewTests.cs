@@ -20,7 +20,7 @@ public class FacebookViewTests
         Assert.Contains(Host.log, line => line.Contains("FBLogin: PromptForLogin"));
         Assert.Equal("design(Facebook:Login)", GameAnalytics.events.Single().ToString());
         Assert.Equal("event Facebook(Event=Login)", FirebaseAnalytics.events.Single().ToString());
-        Assert.Equal("ButtonClick", SoundPlayer.instance.playedSounds.Single());
+        Assert.Single(Host.log, line => line.Contains("SoundPlayer::play(): ButtonClick"));
         Assert.True(view.gameObject.activeSelf);
         Assert.Empty(Host.errors);
     }

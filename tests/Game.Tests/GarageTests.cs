@@ -124,11 +124,6 @@ public class GarageTests
         list.selectTrack(2);
         Host.Frame();
         Assert.Equal("Garage", SceneManager.GetActiveScene().name);
-        list.prevCupButtonClick();
-        list.prevCupButtonClick();
-        Assert.Equal("Season 3", list.cupNameText.text);
-        list.nextCupButtonClick();
-        list.nextCupButtonClick();
         list.selectTrack(0);
         Host.Frame();
         Assert.Equal("Loader", SceneManager.GetActiveScene().name);

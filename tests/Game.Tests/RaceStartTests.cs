@@ -44,7 +44,7 @@ public class RaceStartTests
         Assert.Equal(new[] { 9, 40, 0, 1, 1 }, new[] { SettingManager.data.charge, SettingManager.data.coins, SettingManager.data.winning, SettingManager.data.gameSessionOverall, SettingManager.data.gameSessionCount });
         for (int i = 1; i <= 3; i++)
         {
-            Assert.True(Host.RunUntil(() => SoundPlayer.instance.playedSounds.Contains("TrafficLight_" + i), 2f));
+            Assert.True(Host.RunUntil(() => Host.log.Exists(line => line.Contains("SoundPlayer::play(): TrafficLight_" + i)), 2f));
             Assert.True((i == 1 || Light(i - 1) == 1f) && (i == 3 || Light(i + 1) == 0f));
             Assert.False(Started());
             Assert.False(Shown("PauseButton"));
