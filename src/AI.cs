@@ -286,17 +286,14 @@ public class AI : MonoBehaviour {
         for(int i = 0; i < neighbors.Count; i++) {
             Obstacle obj = neighbors[i];
 
-            // This reads obj.active before the null check below, so a destroyed entry is removed
-            // only if this line does not throw first.
-            if(obj == curObstacle || obj.active == false) {
+            if(obj != null && (obj == curObstacle || obj.active == false)) {
                 continue;
             }
 
 
             // объекть не существует - удаляем
             if(obj == null) {
-                // Removing while the loop runs forward skips the next entry for this frame.
-                neighbors.Remove(obj);
+                neighbors.RemoveAt(i--);
             } else {
                 // направление и дистанция до объекта
                 Vector3 heading = transform.forward;

@@ -165,6 +165,8 @@ public class CompaingControl
         {
             GetCurCompaing().curCup++;
             GetCurCompaing().cups[GetCurCompaing().curCup].isLocked = false;
+            GetCurCompaing().curTrack = 0;
+            GetCurCup().tracks[0].isLocked = false;
 
             UnityEngine.Debug.Log("UnlockNextCup " + GetCurCompaing().cups[GetCurCompaing().curCup].name);
         }
@@ -318,7 +320,7 @@ public class CompaingControl
     public Track GetTrackByName(string trackName, out Cup cup)
     {
         int trackIndex;
-        var track = GetTrackByName(trackName, out cup, out trackIndex).Clone();
+        var track = GetTrackByName(trackName, out cup, out trackIndex)?.Clone();
         return track;
     }
 

@@ -186,7 +186,8 @@ public partial class ControlController : MonoBehaviour
 		else
 		{
 			// The action stays disabled until the final icon is shown, so the booster cannot fire
-			// mid-spin.
+			// mid-spin. A spin still running for the booster before is stopped.
+			StopAllCoroutines();
 			curControl.canUseAction = false;
 			
 			if(boosterAction != null)

@@ -76,6 +76,11 @@ public class GarageView : MonoBehaviour
         Player.OnAdjMoney += UpdateMoney;
     }
 
+    void OnDestroy()
+    {
+        Player.OnAdjMoney -= UpdateMoney;
+    }
+
     void PrevCar()
     {
         if (!ShowroomMenu.invalidateEvent()) return;
@@ -290,9 +295,7 @@ public class GarageView : MonoBehaviour
             int price = garage.garageSlot.accelerationUpgrades[garage.garageSlot.curAccelerationUpgardePoint].price;
             Player.AdjMoney(-price, price<0);
             CarManager.Instance.AddUpgrade(CarUpgradeType.Acceleration, garage.garageSlot);
-            // The currency for analytics is chosen by the car's price sign, not the upgrade's,
-            // while the money check and deduction use the upgrade price.
-            if (garage.garageSlot.price < 0) {
+            if (price < 0) {
                 doodleRace.AnalyticsDecorator.instance.sinkBeads("Upgrade", -price, "Acceleration");
             }
             else {
@@ -308,7 +311,7 @@ public class GarageView : MonoBehaviour
             int price = garage.garageSlot.handlingUpgrades[garage.garageSlot.curHandlingUpgardePoint].price;
             Player.AdjMoney(-price, price < 0);
             CarManager.Instance.AddUpgrade(CarUpgradeType.Handling, garage.garageSlot);
-            if (garage.garageSlot.price < 0) {
+            if (price < 0) {
                 doodleRace.AnalyticsDecorator.instance.sinkBeads("Upgrade", -price, "Handling");
             }
             else {
@@ -324,7 +327,7 @@ public class GarageView : MonoBehaviour
             int price = garage.garageSlot.speedUpgrades[garage.garageSlot.curSpeedUpgradePoint].price;
             Player.AdjMoney(-price, price < 0);
             CarManager.Instance.AddUpgrade(CarUpgradeType.Speed, garage.garageSlot);
-            if (garage.garageSlot.price < 0) {
+            if (price < 0) {
                 doodleRace.AnalyticsDecorator.instance.sinkBeads("Upgrade", -price, "Speed");
             }
             else {
@@ -340,7 +343,7 @@ public class GarageView : MonoBehaviour
             int price = garage.garageSlot.robustnessUpgrades[garage.garageSlot.curRobustnessUpgradePoint].price;
             Player.AdjMoney(-price, price < 0);
             CarManager.Instance.AddUpgrade(CarUpgradeType.Robustness, garage.garageSlot);
-            if (garage.garageSlot.price < 0) {
+            if (price < 0) {
                 doodleRace.AnalyticsDecorator.instance.sinkBeads("Upgrade", -price, "Robustness");
             } else {
                 doodleRace.AnalyticsDecorator.instance.sinkCoins("Upgrade", price, "Robustness");

@@ -145,10 +145,9 @@ public class RuderControl : Control
 	}
 	
 	/// <summary>
-	/// "new" hides the base method, so calls through a Control reference run Control.ShowControls
-	/// instead. The nitro button is always hidden.
+	/// The nitro button is always hidden.
 	/// </summary>
-	public new virtual void ShowControls (bool val)
+	public override void ShowControls (bool val)
 	{
 		base.ShowControls (val);
 		

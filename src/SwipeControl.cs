@@ -12,7 +12,7 @@ public class SwipeControl : Control
 	Vector3					_touchPosition;
 	
 	bool                    _isActive;
-	int						_touchNum;
+	int						_touchNum = -1;
 
     Vector2					_visualiserPos;
 

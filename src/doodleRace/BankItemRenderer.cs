@@ -29,7 +29,7 @@ public class BankItemRenderer : MonoBehaviour {
 		
 		set {
 			
-			Text priceText = transform.Find("Label").GetComponent<Text>();
+			Text priceText = transform.Find("Label/Label").GetComponent<Text>();
 			priceText.text = value;
 			
 		}
@@ -41,10 +41,10 @@ public class BankItemRenderer : MonoBehaviour {
 		set {
 			
 			Image icon = transform.Find("Icon").GetComponent<Image>();
-			icon.color = new Color(1, 1, 1, 0.5f);
+			icon.color = new Color(1, 1, 1, value ? 1f : 0.5f);
 			
 			Button button = GetComponent<Button>();
-			button.interactable = false;	
+			button.interactable = value;	
 			
 		}
 		

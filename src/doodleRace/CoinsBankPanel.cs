@@ -33,6 +33,10 @@ public class CoinsBankPanel : BankPanel {
 			AdMobDecorator.instance.onCompleteEvent += onAdsComplete;
 			AdMobDecorator.instance.showRewarded();
 				
+		}else {
+			
+			Level.instance.environment.applySettings();
+			
 		}
 		
 	}

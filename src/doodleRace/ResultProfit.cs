@@ -172,8 +172,12 @@ namespace doodleRace
                 AdMobDecorator.instance.showRewarded();
 
                 // The free-coins offer is single use; if no ad is ready the button stays visible
-                // and nothing happens.
+                // and the game audio comes back.
                 _adsTransform.gameObject.SetActive(false);
+            }
+            else
+            {
+                Level.instance.environment.applySettings();
             }//--if--//
         }
 
@@ -232,6 +236,10 @@ namespace doodleRace
                 AdMobDecorator.instance.showRewarded();
 
                 _doubleTransform.gameObject.SetActive(false);
+            }
+            else
+            {
+                Level.instance.environment.applySettings();
             }//--if--//
         }
 

@@ -248,11 +248,11 @@ namespace doodleRace
 							// only campaign 0 is walked.
 							levelNum = Mathf.Clamp(levelNum, 0, CompaingControl.Instance.GetAllTracks().Count);
 							
-							// Starts from cup 0 but from the saved track index, so the walk
-							// assumes the saved cup is the first.
-							int curCup = 0;
+							// Starts from the saved cup and track, at that track's place among all
+							// tracks.
+							int curCup = GameSaver.GameSave.progressCup;
 							int curTrack = GameSaver.GameSave.progressTrack;
-							for (int j = curTrack; j < levelNum; j++) {
+							for (int j = CompaingControl.Instance.GetTrackIDByNum(0, curCup, curTrack) - 1; j < levelNum; j++) {
 								Cup cup = CompaingControl.Instance.GetCupByNum(0, curCup);
 								if( curTrack < cup.tracks.Length-1 ){
 									Track track = CompaingControl.Instance.GetTrackByNum(0, curCup, curTrack);

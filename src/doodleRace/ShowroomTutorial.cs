@@ -11,8 +11,9 @@ namespace doodleRace {
         private TutorialToast _tutorialToast;
 
         public void vehiclePurchaseComplete() {
-            // The settings flag makes repeated purchases after the first do nothing here.
-            if (SettingManager.data.tutorialVehiclePurchase == false) {
+            // The settings flag makes repeated purchases after the first do nothing here, and after a
+            // finished race only the upgrade hint can be showing.
+            if (SettingManager.data.tutorialVehiclePurchase == false && SettingManager.data.tutorialRaceFinish == false) {
                 SettingManager.data.tutorialVehiclePurchase = true;
                 AnalyticsDecorator.instance.proceedTutorial(SettingData.TutorialSlide.VehiclePurchase, true);
                 _tutorialToast.hide();

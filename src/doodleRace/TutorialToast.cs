@@ -29,7 +29,8 @@ namespace doodleRace
 
         /// <summary>
         /// Shows the hint after delayTime seconds. With pause set, it also turns on slow motion
-        /// until hide is called. Any pending show is cancelled first.
+        /// until hide is called; a slow motion already on stays on until then. Any pending show is
+        /// cancelled first.
         /// </summary>
         public void show(string label, float delayTime = 0, bool pause = true, bool close = false)
         {
@@ -40,7 +41,7 @@ namespace doodleRace
 
             // The text is always wrapped in white, whatever colour the label has.
             _labelText.text = "<color=#FFFFFF>" + LocaleManager.getString(label) + "</color>";
-            _isPaused = pause;
+            _isPaused = pause || (_isPaused && isVisible);
 
             if (_closeButton != null)
             {
@@ -83,8 +84,7 @@ namespace doodleRace
 
             resetState();
 
-            // Uses the pause flag from the most recent show, so slow motion is undone only if that
-            // call turned it on.
+            // Slow motion is undone only if a show turned it on.
             if (_isPaused)
             {
                 _slowMotion.deactivate();

@@ -23,6 +23,11 @@ namespace UnityEngine
             return coroutine;
         }
 
+        public void StopAllCoroutines()
+        {
+            Engine.coroutines.RemoveAll(co => co.owner == this);
+        }
+
         /// <summary>Runs even while the object is inactive, like Unity; dropped when the object is destroyed.</summary>
         public void Invoke(string methodName, float time)
         {

@@ -1,5 +1,6 @@
 using StandIn;
 using UnityEngine;
+using UnityEngine.Audio;
 using UnityEngine.UI;
 using Xunit;
 using doodleRace;
@@ -19,6 +20,11 @@ public class BankTests
         CoinsBankPanel bank = g.menu.coinsBankPanel;
         g.view.coinsButton.onClick.Invoke();
         Assert.Equal("Watch a short video\nand get 75 coins for free!", Text(bank, "Content/Text"));
+        AdMobDecorator.instance.showRewarded();
+        bank.adsButtonClick();
+        Host.Run(0.6f);
+        Assert.Same(Level.instance.environment.normal, AudioMixerSnapshot.current);
+        AdMobDecorator.instance.requestRewardedVideo();
         bank.adsButtonClick();
         Host.Run(0.6f);
         Assert.Equal("75", g.coins.text);
@@ -68,10 +74,13 @@ public class BankTests
         GarageScene g = GarageScene.Load();
         BeadsBankPanel bank = g.menu.beadsBankPanel;
         bank.open();
-        Assert.Equal("0.99", Text(g.beadPack, "Label"));
+        Assert.Equal("0.99", Text(g.beadPack, "Label/Label"));
         bank.itemClick(g.beadPack);
         Assert.Equal(0, SettingManager.data.beads);
         Assert.True(bank.isOpened);
+        g.beadPack.interactable = false;
+        g.beadPack.interactable = true;
+        Assert.True(g.beadPack.GetComponent<Button>().interactable);
 
         bool clicked = false;
         StoreKitDecorator.instance.onPurchaseEvent += (paid, identifier, amount) =>

@@ -131,8 +131,11 @@ public class CampaignTests
         Campaign.UnlockNextTrack();
         Assert.False(Campaign.GetCupByNum(0, 1).isLocked);
         Assert.Equal(1, Campaign.GetCurCompaing().curCup);
+        Assert.Equal(0, Campaign.GetCurCompaing().curTrack);
+        Assert.False(Campaign.GetTrackByNum(0, 1, 0).isLocked);
 
         Campaign.SetCurentCup(2);
+        Campaign.SetCurentTrack(2);
         Campaign.UnlockNextTrack();
         Assert.Equal(0, Campaign.curCompaingNum);
         Assert.Equal(2, Campaign.GetCurCompaing().curCup);

@@ -92,6 +92,8 @@ public class ControlTests
         RaceScene race = Race(RuntimePlatform.Android);
         Car car = race.player;
         Transform wheel = race.controls.steeringWheel.Find("Rudder");
+        race.controls.ShowControls(true);
+        Assert.False(race.controls.steeringWheel.Find("Nitro").gameObject.activeSelf);
         // The wheel starts turned like the car, seen from the camera (yaw 0).
         Assert.True(Vector3.Distance(wheel.up, car.transform.forward.x * Vector3.right + car.transform.forward.z * Vector3.up) < 0.01f);
         CameraControl.instance.angles = new Vector3(0f, 90f, 0f);

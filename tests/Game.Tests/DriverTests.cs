@@ -64,7 +64,7 @@ public class DriverTests
         ai.transform.rotation = Quaternion.identity;
         Obstacle rock = Scene.Add<Obstacle>(null, "Rock");
         Car car = race.player;
-        ai.neighbors = new List<Obstacle> { rock, car };
+        ai.neighbors = new List<Obstacle> { null, rock, car };
         car.transform.position = new Vector3(0f, 0f, -100f);
         float Swerve(Obstacle obstacle, float x, float z)
         {

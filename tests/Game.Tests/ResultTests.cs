@@ -4,6 +4,7 @@ using System.Linq;
 using Prime31;
 using StandIn;
 using UnityEngine;
+using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -124,11 +125,16 @@ public class ResultTests
         Host.Run(0.6f);
         Assert.Equal(40, SettingManager.data.winning);
         Assert.Equal("AdsButton RetireButton NextButton", Buttons(profit));
+        AdMobDecorator.instance.showRewarded();
+        profit.adsButtonClick();
+        Host.Run(0.6f);
+        Assert.Same(Level.instance.environment.normal, AudioMixerSnapshot.current);
+        AdMobDecorator.instance.requestRewardedVideo();
         profit.adsButtonClick();
         Host.Run(4.6f);
         Assert.Equal(90, SettingManager.data.winning);
         Assert.Equal(new[] { "Total|x1.5|40", "Total|+50|90" }, Rows().Skip(4));
-        Assert.Equal(2, AdMobDecorator.instance.rewardedShowCount);
+        Assert.Equal(3, AdMobDecorator.instance.rewardedShowCount);
         Assert.Empty(Host.errors);
     }
 

@@ -62,6 +62,10 @@ public class TutorialTests
             Assert.True(toast.isVisible && !others[i].gameObject.activeSelf);
             Assert.Contains(texts[i], toast.transform.Find("Label").GetComponent<Text>().text);
         }
+        toast.show("tutorial_VehicleUpgrade", 0f, false);
+        Host.Frame();
+        toast.hide();
+        Assert.Equal(1f, Time.timeScale);
         Assert.Equal(new[] { "InputPractise:Start", "InputPractise:Complete", "BoosterPractise:Start", "BoosterPractise:Complete", "CrashPractise:Complete", "NitroPractise:Complete", "RepairPractise:Complete" },
             GA.events.Where(e => e.kind == "design").Select(e => e.args[0].ToString().Replace("Tutorial:", "")));
         Assert.Empty(Host.errors);
