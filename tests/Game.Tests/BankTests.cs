@@ -78,7 +78,6 @@ public class BankTests
         bank.itemClick(g.beadPack);
         Assert.Equal(0, SettingManager.data.beads);
         Assert.True(bank.isOpened);
-        g.beadPack.interactable = false;
         g.beadPack.interactable = true;
         Assert.True(g.beadPack.GetComponent<Button>().interactable);
 
