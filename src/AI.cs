@@ -179,15 +179,15 @@ public class AI : MonoBehaviour {
     /// </summary>
     public void SetAiDifficalt(float val) {
         difficult = val;
-        _aiDashingDriver = 0.175f;
-        _aiPathFollowMinDistance = Mathf.Lerp(3f, 1f, difficult);
-        _aiPathFollowMaxDistance = Mathf.Lerp(20f, 6f, difficult);
-        _aiPathFollowPower = Mathf.Lerp(35f, 45f, difficult);
-        _aiAvoidCarsDistance = Mathf.Lerp(15f, 15f, difficult);
-        _aiAvoidObstacleDistance = Mathf.Lerp(35f, 25f, difficult);
-        _aiAvoidObstaclePower = Mathf.Lerp(0.4f, 0.6f, difficult);
-        _aiArriveObstacleDistance = Mathf.Lerp(35f, 25f, difficult);
-        _aiArriveObstaclePower = Mathf.Lerp(0.4f, 0.6f, difficult);
+        _aiDashingDriver = GlobalSettings.AI_DASHING_DRIVER_01;
+        _aiPathFollowMinDistance = Mathf.Lerp(GlobalSettings.AI_MIN_PATH_FOLLOW_MIN_DISTANCE, GlobalSettings.AI_MAX_PATH_FOLLOW_MIN_DISTANCE, difficult);
+        _aiPathFollowMaxDistance = Mathf.Lerp(GlobalSettings.AI_MIN_PATH_FOLLOW_MAX_DISTANCE, GlobalSettings.AI_MAX_PATH_FOLLOW_MAX_DISTANCE, difficult);
+        _aiPathFollowPower = Mathf.Lerp(GlobalSettings.AI_MIN_PATH_FOLLOW_POWER, GlobalSettings.AI_MAX_PATH_FOLLOW_POWER, difficult);
+        _aiAvoidCarsDistance = Mathf.Lerp(GlobalSettings.AI_MIN_AVOID_CARS_DISTANCE, GlobalSettings.AI_MAX_AVOID_CARS_DISTANCE, difficult);
+        _aiAvoidObstacleDistance = Mathf.Lerp(GlobalSettings.AI_MIN_AVOID_OBSTACLE_DISTANCE, GlobalSettings.AI_MAX_AVOID_OBSTACLE_DISTANCE, difficult);
+        _aiAvoidObstaclePower = Mathf.Lerp(GlobalSettings.AI_MIN_AVOID_OBSTACLE_POWER, GlobalSettings.AI_MAX_AVOID_OBSTACLE_POWER, difficult);
+        _aiArriveObstacleDistance = Mathf.Lerp(GlobalSettings.AI_MIN_ARRIVE_OBSTACLE_DISTANCE, GlobalSettings.AI_MAX_ARRIVE_OBSTACLE_DISTANCE, difficult);
+        _aiArriveObstaclePower = Mathf.Lerp(0.4f, GlobalSettings.AI_MAX_ARRIVE_OBSTACLE_POWER, difficult);
     }
 
     /// <summary>
@@ -337,19 +337,19 @@ public class AI : MonoBehaviour {
                         if(obj.isPositive == false) {
                             // Harmful objects turn the vector away from their side; isPositive
                             // ones turn it toward them, so pickups are collected.
-                            float cosSwerve = Mathf.Sin(_aiAvoidObstaclePower * Mathf.Sign(-relativePoint.x));
-                            float sinSwerve = Mathf.Cos(_aiAvoidObstaclePower * Mathf.Sign(-relativePoint.x));
+                            float sinSwerve = Mathf.Sin(_aiAvoidObstaclePower * Mathf.Sign(-relativePoint.x));
+                            float cosSwerve = Mathf.Cos(_aiAvoidObstaclePower * Mathf.Sign(-relativePoint.x));
 
                             // z is computed from the already changed x, so this is not an exact
                             // rotation; the result is normalized later.
-                            dirMoveVector.x = sinSwerve * dirMoveVector.x + cosSwerve * dirMoveVector.z;
-                            dirMoveVector.z = sinSwerve * dirMoveVector.z - cosSwerve * dirMoveVector.x;
+                            dirMoveVector.x = cosSwerve * dirMoveVector.x + sinSwerve * dirMoveVector.z;
+                            dirMoveVector.z = cosSwerve * dirMoveVector.z - sinSwerve * dirMoveVector.x;
                         } else {
-                            float cosSwerve = Mathf.Sin(_aiArriveObstaclePower * Mathf.Sign(relativePoint.x));
-                            float sinSwerve = Mathf.Cos(_aiArriveObstaclePower * Mathf.Sign(relativePoint.x));
+                            float sinSwerve = Mathf.Sin(_aiArriveObstaclePower * Mathf.Sign(relativePoint.x));
+                            float cosSwerve = Mathf.Cos(_aiArriveObstaclePower * Mathf.Sign(relativePoint.x));
 
-                            dirMoveVector.x = sinSwerve * dirMoveVector.x + cosSwerve * dirMoveVector.z;
-                            dirMoveVector.z = sinSwerve * dirMoveVector.z - cosSwerve * dirMoveVector.x;
+                            dirMoveVector.x = cosSwerve * dirMoveVector.x + sinSwerve * dirMoveVector.z;
+                            dirMoveVector.z = cosSwerve * dirMoveVector.z - sinSwerve * dirMoveVector.x;
                         }
 
                     }
@@ -465,7 +465,7 @@ public class AI : MonoBehaviour {
             }
         } else {
             if(OnRightWay != null) {
-                OnRightWay(this, System.EventArgs.Empty);
+                OnRightWay(this, EventArgs.Empty);
             }
         }
 

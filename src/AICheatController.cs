@@ -74,11 +74,11 @@ public class AICheatController : MonoBehaviour {
         Stats.setValue(car.name + " dist / coef", dist.ToString("0.00") + " / " + coefficient.ToString("0.00"));
 
         // ограничиваем базовые параметры машиеы
-        car.traction = Mathf.Lerp(19.75f, 52.5f, car.carslot.curHandling);
-        car.acceleration = Mathf.Lerp(15.5f, 60f, car.carslot.curAcceleration);
-        car.maxSpeed = Mathf.Lerp(7800f, 16000f, car.carslot.curSpeed);
-        car.torqueAcceleration = Mathf.Lerp(350f, 650f, car.carslot.curHandling);
-        car.robustness = Mathf.Lerp(0.05f, 1f, car.carslot.curRobustness);
+        car.traction = Mathf.Lerp(GlobalSettings.UPGRADE_MIN_HANDLING, GlobalSettings.UPGRADE_MAX_HANDLING, car.carslot.curHandling);
+        car.acceleration = Mathf.Lerp(GlobalSettings.UPGRADE_MIN_ACCELERATION, GlobalSettings.UPGRADE_MAX_ACCELERATION, car.carslot.curAcceleration);
+        car.maxSpeed = Mathf.Lerp(GlobalSettings.UPGRADE_MIN_SPEED, GlobalSettings.UPGRADE_MAX_SPEED, car.carslot.curSpeed);
+        car.torqueAcceleration = Mathf.Lerp(GlobalSettings.CAR_MIN_TORQUE, GlobalSettings.CAR_MAX_TORQUE, car.carslot.curHandling);
+        car.robustness = Mathf.Lerp(GlobalSettings.UPGRADE_MIN_ROBUSTNESS, GlobalSettings.UPGRADE_MAX_ROBUSTNESS, car.carslot.curRobustness);
         car.blank.x = Mathf.Lerp(GlobalSettings.CAR_MAX_SLOPE_ANGLES.x, GlobalSettings.CAR_MIN_SLOPE_ANGLES.x, car.carslot.curHandling);
         car.blank.z = Mathf.Lerp(GlobalSettings.CAR_MAX_SLOPE_ANGLES.z, GlobalSettings.CAR_MIN_SLOPE_ANGLES.z, car.carslot.curHandling);
 
