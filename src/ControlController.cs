@@ -115,12 +115,12 @@ public partial class ControlController : MonoBehaviour
 					touch.gameObject.SetActive(false);
 					joystick.gameObject.SetActive(true);
 					
-					TouchControl tController3 = new TouchControl();
-					tController3._left = joystick.Find("Left") as RectTransform;
-					tController3._right = joystick.Find("Right") as RectTransform;
-					tController3._action = joystick.Find("Action") as RectTransform;
-					tController3.RootTransform = joystick;
-					curControl = tController3;
+					TouchControl joystickControl = new TouchControl();
+					joystickControl._left = joystick.Find("Left") as RectTransform;
+					joystickControl._right = joystick.Find("Right") as RectTransform;
+					joystickControl._action = joystick.Find("Action") as RectTransform;
+					joystickControl.RootTransform = joystick;
+					curControl = joystickControl;
 					break;
 					
 				case SettingData.ControlType.Touch:
@@ -129,12 +129,12 @@ public partial class ControlController : MonoBehaviour
 					touch.gameObject.SetActive(true);
 					joystick.gameObject.SetActive(false);
 					
-					TouchControl tController4 = new TouchControl();
-					tController4._left = touch.Find("Left") as RectTransform;
-					tController4._right = touch.Find("Right") as RectTransform;
-					tController4._action = touch.Find("Action") as RectTransform;
-					tController4.RootTransform = touch;
-					curControl = tController4;
+					TouchControl touchControl = new TouchControl();
+					touchControl._left = touch.Find("Left") as RectTransform;
+					touchControl._right = touch.Find("Right") as RectTransform;
+					touchControl._action = touch.Find("Action") as RectTransform;
+					touchControl.RootTransform = touch;
+					curControl = touchControl;
 					break;
 				}
 			}
