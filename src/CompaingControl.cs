@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 
 /// <summary>
 /// Lazy singleton. Campaign data comes from the "DB" resource on first access.
@@ -234,8 +233,7 @@ public class CompaingControl
     {
         string name = GetTrackByNum(compaingNum, cupNum, trackNum).name;
 
-        List<Track> tracks = new List<Track>();
-        tracks = GetAllTracks();
+        List<Track> tracks = GetAllTracks();
         int id = 0;
 
         foreach (Track t in tracks)
@@ -258,7 +256,7 @@ public class CompaingControl
         List<Track> retVal = new List<Track>();
         for(int i = 0; i< GetCompaingByNum(0).cups.Length; i++) //  все кубки
         {
-            retVal.AddRange(GetCupByNum(0, i).tracks.ToList()); // все гонки
+            retVal.AddRange(GetCupByNum(0, i).tracks); // все гонки
             
         }
         return retVal;
@@ -320,8 +318,7 @@ public class CompaingControl
     public Track GetTrackByName(string trackName, out Cup cup)
     {
         int trackIndex;
-        var track = GetTrackByName(trackName, out cup, out trackIndex)?.Clone();
-        return track;
+        return GetTrackByName(trackName, out cup, out trackIndex)?.Clone();
     }
 
     /// <summary>

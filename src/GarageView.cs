@@ -205,12 +205,12 @@ public class GarageView : MonoBehaviour
             if (carSlot.price < 0) {
                 coinsIcon.SetActive(false);
                 beadsIcon.SetActive(true);
-                buyButtonPriceText.text = NumberFormatter.format(-carSlot.price).ToString();
+                buyButtonPriceText.text = NumberFormatter.format(-carSlot.price);
             }
             else {
                 coinsIcon.SetActive(true);
                 beadsIcon.SetActive(false);
-                buyButtonPriceText.text = NumberFormatter.format(carSlot.price).ToString();
+                buyButtonPriceText.text = NumberFormatter.format(carSlot.price);
             }
         }
 
@@ -375,7 +375,7 @@ public class GarageView : MonoBehaviour
             // The parent is set before the position, and the local rotation is zeroed, so the
             // model faces the platform's own forward direction.
             curCar.parent = platform;
-            curCar.localRotation = Quaternion.Euler(0, 0, 0);
+            curCar.localRotation = Quaternion.identity;
             curCar.position = platform.position;
         }
     }

@@ -82,6 +82,6 @@ public class KeyboardControl : Control
 	{
 		base.ShowControls (val);
 		
-		Console.trace(new object[]{"Keyboard ShowControls " + val});
+		Console.trace("Keyboard ShowControls " + val);
 	}
 }

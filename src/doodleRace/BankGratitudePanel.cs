@@ -53,7 +53,7 @@ public class BankGratitudePanel : Panel {
 		// k places amount between min and max. For example, with 1..100 and amount 50, k ≈ 0.495
 		// and the rate ≈ 79.5. Lerp clamps k, so values outside the range give 32 or 128. Min and
 		// max must differ.
-		float k = (float)(amount - _minAmount) / (float)(_maxAmount - _minAmount);
+		float k = (float)(amount - _minAmount) / (_maxAmount - _minAmount);
 		float r = Mathf.Lerp(32, 128, k);
 		
 		ParticleSystem.EmissionModule emission = _particles.emission;

@@ -55,7 +55,7 @@ public class BankItemRenderer : MonoBehaviour {
 		// The amount is formatted once, in Start, so later changes to amount do not update the
 		// label.
 		Text amountText = transform.Find("AmountLabel").GetComponent<Text>();
-		amountText.text = branoren.NumberFormatter.format((long)amount);
+		amountText.text = branoren.NumberFormatter.format(amount);
 		
 	}
 	

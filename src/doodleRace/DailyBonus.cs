@@ -188,7 +188,7 @@ namespace doodleRace
 			// The box is parented to the stand so it turns with the drag rotation; local transform
 			// is reset to sit at the stand's origin.
 			GameObject giftPrefab = Resources.Load<GameObject>("Gifts/GiftBoxSmall");
-			GameObject gift = (GameObject)Instantiate(giftPrefab);
+			GameObject gift = Instantiate(giftPrefab);
 			_giftBox = gift.GetComponent<GiftBoxController>();
 			_giftBox.stateSolid();
 

@@ -62,8 +62,7 @@ namespace doodleRace
             }
             int scheduledId = Prime31.EtceteraAndroid.scheduleNotification(configuration);
             _notificationIdentifierList.Add("" + scheduledId);
-            string[] array = _notificationIdentifierList.ToArray();
-            UnityEngine.PlayerPrefs.SetString("notification.ids", string.Join(";", array));
+            UnityEngine.PlayerPrefs.SetString("notification.ids", string.Join(";", _notificationIdentifierList));
         }
     }
 }

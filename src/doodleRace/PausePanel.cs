@@ -29,7 +29,7 @@ namespace doodleRace
         {
             // Debounce: a click is accepted only if more than 0.65 s has passed since the last
             // accepted one. The timer then resets, and the assignment-compare always yields true.
-            return ( _eventInvalidateInterval > 0.65f ) ? ( _eventInvalidateInterval = 0f ) == 0f : false;;
+            return ( _eventInvalidateInterval > 0.65f ) ? ( _eventInvalidateInterval = 0f ) == 0f : false;
         }
 
 		public bool visible

@@ -76,8 +76,7 @@ namespace doodleRace
             _lightTransforms = new Transform[_colorLineTransform.childCount];
             for (int i = 0; i < _colorLineTransform.childCount; i++)
             {
-                Transform child = _colorLineTransform.GetChild(i);
-                _lightTransforms[i] = child.GetComponent<Transform>();
+                _lightTransforms[i] = _colorLineTransform.GetChild(i);
             }//--for//
 
             _buttonTransforms = new Transform[_buttonLineTransform.childCount];

@@ -8,7 +8,7 @@ namespace litebox
 		/// </summary>
 		public static string FloatToTime(float seconds)
 		{
-			long hundredths = (long)System.Math.Round(System.Math.Max(0.0, (double)seconds) * 100.0);
+			long hundredths = (long)System.Math.Round(System.Math.Max(0.0, seconds) * 100.0);
 
 			long minutes = hundredths / 6000;
 			long wholeSeconds = (hundredths / 100) % 60;
