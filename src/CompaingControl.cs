@@ -348,14 +348,14 @@ public class CompaingControl
 
     public bool IsAllCupsWon()
     {
-        bool b = true;
+        bool allWon = true;
         for (int c = 0; c < GetCompaingByNum(0).cups.Length; c++) // кубки
         {
             if(!GetCupByNum(0,c).isWin)
             {
-                b = false;
+                allWon = false;
             }
         }
-        return b;
+        return allWon;
     }
 }

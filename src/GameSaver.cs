@@ -150,15 +150,15 @@ public class GameSaver : MonoBehaviour
         TrackSaver saved = GameSave.tracks.Find(ts => ts.name == track.name);
         if (saved == null)
         {
-            TrackSaver newTs = new TrackSaver();
-            newTs.name = track.name;
+            TrackSaver newTrack = new TrackSaver();
+            newTrack.name = track.name;
 
-            newTs.bestLapTime = track.bestLapTime;
-            newTs.raceTime = track.bestRaceTime;
-            newTs.finishPosition = track.finishPosition;
-            newTs.opponents = track.opponents;
+            newTrack.bestLapTime = track.bestLapTime;
+            newTrack.raceTime = track.bestRaceTime;
+            newTrack.finishPosition = track.finishPosition;
+            newTrack.opponents = track.opponents;
 
-            GameSave.tracks.Add(newTs);
+            GameSave.tracks.Add(newTrack);
         }
         else
         {
@@ -171,36 +171,36 @@ public class GameSaver : MonoBehaviour
 
     public static void SaveSeason(Cup cup)
     {
-        SeasonSaver ts = GameSave.seasons.Find(ss => ss.name == cup.name);
-        if (ts == null)
+        SeasonSaver saved = GameSave.seasons.Find(ss => ss.name == cup.name);
+        if (saved == null)
         {
-            SeasonSaver newTs = new SeasonSaver();
-            newTs.name = cup.name;
+            SeasonSaver newSeason = new SeasonSaver();
+            newSeason.name = cup.name;
 
-            newTs.IsAwardReceived = cup.IsAwardReceived;
+            newSeason.IsAwardReceived = cup.IsAwardReceived;
 
-            GameSave.seasons.Add(newTs);
+            GameSave.seasons.Add(newSeason);
         }
         else
         {
-            ts.IsAwardReceived = cup.IsAwardReceived;
+            saved.IsAwardReceived = cup.IsAwardReceived;
         }
     }
 
     public static void SaveCar(CarSlot carSlot)
     {
-        CarSlotSaver saved = GameSave.cars.Find(ts => ts.name == carSlot.name);
+        CarSlotSaver saved = GameSave.cars.Find(cs => cs.name == carSlot.name);
         if (saved == null)
         {
-            CarSlotSaver newTs = new CarSlotSaver();
-            newTs.name = carSlot.name;
+            CarSlotSaver newCar = new CarSlotSaver();
+            newCar.name = carSlot.name;
 
-            newTs.handlingUpgrade = carSlot.curHandlingUpgardePoint;
-            newTs.accelerationUpgrade = carSlot.curAccelerationUpgardePoint;
-            newTs.speedUpgrade = carSlot.curSpeedUpgradePoint;
-            newTs.robustnessUpgrade = carSlot.curRobustnessUpgradePoint;
+            newCar.handlingUpgrade = carSlot.curHandlingUpgardePoint;
+            newCar.accelerationUpgrade = carSlot.curAccelerationUpgardePoint;
+            newCar.speedUpgrade = carSlot.curSpeedUpgradePoint;
+            newCar.robustnessUpgrade = carSlot.curRobustnessUpgradePoint;
 
-            GameSave.cars.Add(newTs);
+            GameSave.cars.Add(newCar);
         }
         else
         {

@@ -229,13 +229,13 @@ public class GarageView : MonoBehaviour
     /// This only checks the balance against the price; it does not spend anything. A price of 0
     /// always passes.
     /// </summary>
-    bool TryBuy(int val)
+    bool TryBuy(int price)
     {
-        bool isLiveForGame = val < 0;
+        bool isBeadsPrice = price < 0;
 
-        if(!isLiveForGame)
+        if(!isBeadsPrice)
         {
-            if (val > SettingManager.data.coins)
+            if (price > SettingManager.data.coins)
             {
                 (doodleRace.Level.instance as doodleRace.Showroom).showroomMenu.coinsBankInsufficientFundsPanel.open();
                 return false;
@@ -244,7 +244,7 @@ public class GarageView : MonoBehaviour
         }
         
         // Negating the bead price gives the amount owed; for example -30 needs at least 30 beads.
-        if (val*-1 > SettingManager.data.beads) {
+        if (price*-1 > SettingManager.data.beads) {
             (doodleRace.Level.instance as doodleRace.Showroom).showroomMenu.beadsBankInsufficientFundsPanel.open();
             return false;
         }

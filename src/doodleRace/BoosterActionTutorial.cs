@@ -15,8 +15,8 @@ namespace doodleRace {
             // Unsubscribe first so the lesson completes only once even if the action fires again.
             _inputController.controls.onAction -= onTutorialAction;
 
-            var _actionTrigger = _inputController.controls._action.GetComponentInChildren<ElementAccentuator>();
-            _actionTrigger.stop();
+            var actionTrigger = _inputController.controls._action.GetComponentInChildren<ElementAccentuator>();
+            actionTrigger.stop();
 
             var tutorialToast = (Level.instance as GrandPrix).gameMenu.tutorialToast;
             tutorialToast.hide();
@@ -39,8 +39,8 @@ namespace doodleRace {
                     _inputController.controls.onAction += onTutorialAction;
                     _inputController.controls._action.gameObject.SetActive(true);
 
-                    var _actionTrigger = _inputController.controls._action.GetComponentInChildren<ElementAccentuator>();
-                    _actionTrigger.play();
+                    var actionTrigger = _inputController.controls._action.GetComponentInChildren<ElementAccentuator>();
+                    actionTrigger.play();
 
                     AnalyticsDecorator.instance.proceedTutorial(actionType, false);
 

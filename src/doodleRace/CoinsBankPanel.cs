@@ -80,9 +80,9 @@ public class CoinsBankPanel : BankPanel {
 		
 		string adsContentText = string.Format(branoren.LocaleManager.getString("bank_coins_ads", true), gratitude);
 		
-		Transform _content = transform.Find("Content");
+		Transform content = transform.Find("Content");
 		
-		_content.Find("Text").GetComponent<Text>().text = adsContentText;
+		content.Find("Text").GetComponent<Text>().text = adsContentText;
 		
 	}
 	
