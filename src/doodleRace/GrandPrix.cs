@@ -166,7 +166,7 @@ namespace doodleRace
 			base.Start();
 
 			// Charge never goes below 0 or above 10.
-			SettingManager.data.charge = Mathf.Clamp(SettingManager.data.charge - 1, 0, 10);
+			SettingManager.data.charge = Mathf.Clamp(SettingManager.data.charge - 1, 0, SettingManager.MAX_CHARGE);
 
 			SettingManager.data.gameSessionOverall += 1;
 			SettingManager.data.gameSessionCount += 1;

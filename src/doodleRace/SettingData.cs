@@ -67,7 +67,7 @@ namespace doodleRace
 		public int beadsOverall;
 
 		/// <summary>Battery charge 0..10; a race spends one.</summary>
-		public int charge = 10;
+		public int charge = SettingManager.MAX_CHARGE;
 
 		/// <summary>Winnings not yet moved into coins.</summary>
 		public int winning;

@@ -9,7 +9,7 @@ namespace doodleRace
 	/// </summary>
 	public class SettingManager
 	{
-		private const int MAX_CHARGE = 10;
+		public const int MAX_CHARGE = 10;
 		private const int ADS_REWARD_COINS = 25;
 		private const int DAILY_BONUS_COINS = 50;
 
