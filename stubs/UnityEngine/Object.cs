@@ -75,8 +75,7 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            Object copy = Engine.Instantiate(original, true, position, rotation);
-            return copy;
+            return Engine.Instantiate(original, true, position, rotation);
         }
 
         public static T Instantiate<T>(T original) where T : Object
